@@ -1,0 +1,154 @@
+using System;
+
+using UnityEngine;
+
+[System.Serializable]
+public class ReefBelvedereSwController : MonoBehaviour
+{
+	/************************************************************
+	    <メンバー変数>
+	************************************************************/
+	public ReefBelvedereController		itsBelvedereController;
+	private Transform	itsShaftTransform;
+	private int			itsPhase;
+	private float		itsLocalEulerX;
+
+	/************************************************************
+	    <初期化関数>
+	************************************************************/
+	public void Awake()
+	{
+		itsPhase = 0;
+		itsLocalEulerX = 20;
+	}
+	public void Start()
+	{
+		Vector3 theLocalEulerAngles;
+		itsShaftTransform = transform.parent;
+		theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+		theLocalEulerAngles.x = itsLocalEulerX;
+		itsShaftTransform.localEulerAngles = theLocalEulerAngles;
+	}
+
+	/************************************************************
+	    <定期処理関数>
+	************************************************************/
+	public void Update()
+	{
+		Vector3 theLocalEulerAngles;
+		Vector3 theLocalEulerAngles3;
+		Vector3 theLocalEulerAngles5;
+		Vector3 theLocalEulerAngles7;
+		Vector3 theLocalEulerAngles2;
+		Vector3 theLocalEulerAngles4;
+		Vector3 theLocalEulerAngles6;
+		Vector3 theLocalEulerAngles8;
+		switch (itsPhase) {
+		case 1:
+			itsLocalEulerX += 360 * Time.deltaTime;
+			if (itsLocalEulerX < 80) {
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
+			} else {
+				itsLocalEulerX = 80;
+				theLocalEulerAngles3 = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles3.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles3;
+				itsBelvedereController.LiftUp();
+				itsPhase = 2;
+			}
+			break;
+		case 2:
+			if (itsBelvedereController.RefPhase() == 2) {
+				itsPhase = 3;
+			}
+			break;
+		case 3:
+			itsLocalEulerX -= 120 * Time.deltaTime;
+			if (70 < itsLocalEulerX) {
+				theLocalEulerAngles5 = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles5.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles5;
+			} else {
+				itsLocalEulerX = 70;
+				theLocalEulerAngles7 = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles7.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles7;
+				itsPhase = 4;
+			}
+			break;
+		case 5:
+			itsLocalEulerX -= 360 * Time.deltaTime;
+			if (10 < itsLocalEulerX) {
+				theLocalEulerAngles2 = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles2.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles2;
+			} else {
+				itsLocalEulerX = 10;
+				theLocalEulerAngles4 = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles4.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles4;
+				itsBelvedereController.LiftDown();
+				itsPhase = 6;
+			}
+			break;
+		case 6:
+			if (itsBelvedereController.RefPhase() == 0) {
+				itsPhase = 7;
+			}
+			break;
+		case 7:
+			itsLocalEulerX += 120 * Time.deltaTime;
+			if (itsLocalEulerX < 20) {
+				theLocalEulerAngles6 = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles6.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles6;
+			} else {
+				itsLocalEulerX = 20;
+				theLocalEulerAngles8 = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles8.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles8;
+				itsPhase = 0;
+			}
+			break;
+		}
+	}
+
+	/************************************************************
+	    <Uncategorized>
+	************************************************************/
+	public void OnMouseDown()
+	{
+		Vector3 theLocalPosition;
+		theLocalPosition = new Vector3();
+		theLocalPosition = itsShaftTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
+		if (theLocalPosition.magnitude < 1.4f) {
+			switch (itsPhase) {
+			case 0:
+				if (-0.15f < theLocalPosition.x) {
+					itsPhase = 1;
+				}
+				break;
+			case 4:
+				itsPhase = 5;
+				break;
+			}
+		}
+	}
+
+	/************************************************************
+	    <Uncategorized>
+	************************************************************/
+	public void PlayerMoved()
+	{
+		Vector3 theLocalEulerAngles;
+		if (0 < itsPhase) {
+			itsLocalEulerX = 20;
+			theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+			theLocalEulerAngles.x = itsLocalEulerX;
+			itsShaftTransform.localEulerAngles = theLocalEulerAngles;
+			itsPhase = 0;
+		}
+	}
+}

@@ -1,0 +1,82 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class PowerStationBeamController : MonoBehaviour
+{
+	public GameObject itsHostObject;
+
+	public Transform itsTerminal;
+
+	public Transform[] itsBeamPoints;
+
+	private PowerStationTerminalProbe itsTerminalProbe;
+
+	private LineRenderer itsRenderer;
+
+	private bool isActive;
+
+	public PowerStationBeamController()
+	{
+	}
+
+	public virtual void Awake()
+	{
+		Transform transform = null;
+		Vector3[] positions = null;
+		int num = default(int);
+		transform = this.transform;
+		itsTerminalProbe = itsTerminal.GetComponent<PowerStationTerminalProbe>();
+		itsTerminalProbe.SetOwner(this);
+		positions = new Vector3[itsBeamPoints.Length + 2];
+		positions[0] = transform.position + Vector3.up * 0.05f;
+		for (num = 0; num < itsBeamPoints.Length; num++)
+		{
+			positions[num + 1] = itsBeamPoints[num].position;
+		}
+		positions[positions.Length - 1] = itsTerminal.position;
+		itsRenderer = transform.Find("PowerStationBeam").GetComponent<LineRenderer>();
+		itsRenderer.positionCount = positions.Length;
+		itsRenderer.SetPositions(positions);
+		isActive = false;
+	}
+
+	public virtual void Update()
+	{
+		if (isActive)
+		{
+			itsRenderer.SetPosition(itsBeamPoints.Length + 1, itsTerminal.position);
+		}
+	}
+
+	public virtual void SetTerminalStatus(bool theStatus)
+	{
+		itsHostObject.SendMessage("SetTerminalStatus", theStatus);
+	}
+
+	public virtual void BeamOn()
+	{
+		if (!isActive)
+		{
+			isActive = true;
+			itsRenderer.SetPosition(itsBeamPoints.Length + 1, itsTerminal.position);
+			itsRenderer.enabled = true;
+			itsTerminalProbe.BeamStart();
+		}
+	}
+
+	public virtual void BeamOff()
+	{
+		if (isActive)
+		{
+			isActive = false;
+			itsRenderer.enabled = false;
+			itsTerminalProbe.BeamStop();
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

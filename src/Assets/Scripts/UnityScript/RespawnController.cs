@@ -1,0 +1,358 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityScript.Lang;
+
+[Serializable]
+public class RespawnController : MonoBehaviour
+{
+	public int itsOccurrenceId;
+
+	public float itsHeight;
+
+	[NonSerialized]
+	private static RespawnController[] itsOccurrenceTable;
+
+	[NonSerialized]
+	private static RespawnController itsMasterOccurrence;
+
+	[NonSerialized]
+	private static Transform itsPlayerTransform;
+
+	[NonSerialized]
+	private static Collider itsPlayerCollider;
+
+	[NonSerialized]
+	private static GamePlayerController itsPlayerController;
+
+	[NonSerialized]
+	private static GameObject itsEnvironmentRoot;
+
+	private AudioSource itsAudio;
+
+	[NonSerialized]
+	private static int[] itsStatusTable;
+
+	[NonSerialized]
+	private static int itsCurrentOccurrenceId;
+
+	private Vector3 itsRespawnPoint;
+
+	[NonSerialized]
+	private static float itsPlayerAngle;
+
+	private int[] itsCounterTable;
+
+	private string itsPrefsKey;
+
+	[NonSerialized]
+	private static bool isRecordingEnable = true;
+
+	public virtual void Awake()
+	{
+		if (itsOccurrenceTable == null)
+		{
+			itsOccurrenceTable = new RespawnController[100];
+		}
+		if (!itsMasterOccurrence)
+		{
+			itsMasterOccurrence = this;
+			if (Application.isEditor)
+			{
+				print(RuntimeServices.op_Addition("Respawn : Master ID = ", itsOccurrenceId));
+			}
+			itsStatusTable = UserPrefsManager.GetIntTable("B000000");
+			if (itsStatusTable != null)
+			{
+				if (Extensions.get_length(itsStatusTable) != 2)
+				{
+					itsStatusTable = new int[2];
+					itsStatusTable[0] = 0;
+					itsStatusTable[1] = 45;
+				}
+			}
+			else
+			{
+				itsStatusTable = new int[2];
+				itsStatusTable[0] = 0;
+				itsStatusTable[1] = 45;
+			}
+			itsCurrentOccurrenceId = itsStatusTable[0];
+			itsPlayerAngle = itsStatusTable[1];
+		}
+		if (!itsPlayerController)
+		{
+			itsPlayerTransform = GameObject.FindWithTag("Player").transform;
+			itsPlayerCollider = ((Component)itsPlayerTransform).GetComponent<Collider>();
+			itsPlayerController = ((Component)itsPlayerTransform).GetComponent<GamePlayerController>();
+		}
+		if (!itsEnvironmentRoot)
+		{
+			itsEnvironmentRoot = ((Component)((Component)transform).root).gameObject;
+		}
+		if (!itsOccurrenceTable[itsOccurrenceId])
+		{
+			itsOccurrenceTable[itsOccurrenceId] = this;
+			itsPrefsKey = RuntimeServices.op_Addition("B000", itsOccurrenceId.ToString("D3"));
+			itsCounterTable = UserPrefsManager.GetIntTable(itsPrefsKey);
+			if (itsCounterTable != null)
+			{
+				if (Extensions.get_length(itsCounterTable) < 1)
+				{
+					itsCounterTable = new int[2];
+					itsCounterTable[0] = 0;
+					itsCounterTable[1] = 0;
+				}
+			}
+			else
+			{
+				itsCounterTable = new int[2];
+				itsCounterTable[0] = 0;
+				itsCounterTable[1] = 0;
+			}
+		}
+		else
+		{
+			itsCounterTable = null;
+			if (Application.isEditor)
+			{
+				print(RuntimeServices.op_Addition("Respawn : Duplicate occurrence ID = ", itsOccurrenceId));
+			}
+		}
+		itsAudio = ((Component)this).GetComponent<AudioSource>();
+		itsRespawnPoint = ((Component)this).transform.position + Vector3.up * (itsHeight + 0.85f);
+		isRecordingEnable = true;
+	}
+
+	public virtual void Start()
+	{
+		if (itsMasterOccurrence == this && !itsOccurrenceTable[itsCurrentOccurrenceId])
+		{
+			itsCurrentOccurrenceId = 0;
+		}
+	}
+
+	public virtual void PlayerIn(Collider thePlayer)
+	{
+		if (thePlayer == itsPlayerCollider && isRecordingEnable)
+		{
+			if (itsCounterTable != null)
+			{
+				itsCounterTable[0] = itsCounterTable[0] + 1;
+				UserPrefsManager.SetIntTable(itsPrefsKey, itsCounterTable);
+				itsCurrentOccurrenceId = itsOccurrenceId;
+				itsPlayerAngle = ((Component)itsPlayerCollider).transform.eulerAngles.y;
+				itsStatusTable[0] = itsCurrentOccurrenceId;
+				itsStatusTable[1] = Mathf.RoundToInt(itsPlayerAngle);
+				UserPrefsManager.SetIntTable("B000000", itsStatusTable);
+				RecordFieldStatus();
+				itsPlayerController.RefreshVigor(false);
+				itsAudio.Play();
+				PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u72b6\u614b\u3092\u8a18\u9332\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+			}
+			else
+			{
+				itsPlayerController.RefreshVigor(false);
+				itsAudio.Play();
+				PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u72b6\u614b\u3092\u8a18\u9332\u3067\u304d\u307e\u305b\u3093\u3067\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.\uff08\u91cd\u8907\uff09", itsCurrentOccurrenceId), 3);
+			}
+		}
+	}
+
+	private void RecordFieldStatus()
+	{
+		FieldStatusManager[] array = null;
+		FieldStatusManager fieldStatusManager = null;
+		array = (FieldStatusManager[])(object)UnityEngine.Object.FindObjectsOfType(typeof(FieldStatusManager));
+		if (array == null)
+		{
+			return;
+		}
+		foreach (FieldStatusManager item in array)
+		{
+			fieldStatusManager = item;
+			fieldStatusManager.RecordStatus();
+		}
+	}
+
+	public static void EnterPlayer()
+	{
+		itsMasterOccurrence.RevertRequest(theStartMode: true);
+	}
+
+	public static void RevertPlayer()
+	{
+		itsMasterOccurrence.RevertRequest(theStartMode: false);
+	}
+
+	private void RevertRequest(bool theStartMode)
+	{
+		StartCoroutine(RevertSequence(theStartMode));
+	}
+
+	private IEnumerator RevertSequence(bool theStartMode)
+	{
+		isRecordingEnable = false;
+		if (theStartMode)
+		{
+			yield return new WaitForSeconds(0.1f);
+		}
+		else
+		{
+			itsPlayerController.HoldMove(true);
+			yield return new WaitForSeconds(0.1f);
+			itsEnvironmentRoot.BroadcastMessage("FieldDeadend");
+			yield return new WaitForSeconds(0.4f);
+		}
+		if (0 < itsCurrentOccurrenceId)
+		{
+			RevertFieldStatus(theInitializeFlag: false);
+			if ((bool)itsOccurrenceTable[itsCurrentOccurrenceId])
+			{
+				itsOccurrenceTable[itsCurrentOccurrenceId].RespawnPlayer();
+			}
+			else
+			{
+				itsPlayerController.GoStartPoint();
+			}
+		}
+		else
+		{
+			RevertFieldStatus(theInitializeFlag: true);
+			itsPlayerController.GoStartPoint();
+		}
+		CameraViewController.CameraMoved();
+		itsEnvironmentRoot.BroadcastMessage("PlayerMoved");
+		yield return new WaitForSeconds(0.5f);
+		itsPlayerController.ReleaseMove(true);
+		itsPlayerController.RefreshVigor(true);
+		if (theStartMode)
+		{
+			PlayerMessageManager.OpenMessage((0 >= itsCurrentOccurrenceId) ? "\u3088\u3046\u3053\u305d\u7d61\u8c2f\u5cf6\u3078\u3002" : RuntimeServices.op_Addition("\u518d\u958b\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+		}
+		else
+		{
+			PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u5fa9\u5e30\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+		}
+		isRecordingEnable = true;
+	}
+
+	public static void TeleportPlayer(int theDestination)
+	{
+		itsMasterOccurrence.TeleportRequest(theDestination);
+	}
+
+	private void TeleportRequest(int theDestination)
+	{
+		StartCoroutine(TeleportSequence(theDestination));
+	}
+
+	private IEnumerator TeleportSequence(int theDestination)
+	{
+		if (0 < itsCurrentOccurrenceId && (bool)itsOccurrenceTable[itsCurrentOccurrenceId])
+		{
+			isRecordingEnable = false;
+			itsPlayerController.HoldMove(true);
+			yield return new WaitForSeconds(0.1f);
+			itsEnvironmentRoot.BroadcastMessage("FieldDeadend");
+			yield return new WaitForSeconds(0.4f);
+			itsCurrentOccurrenceId = theDestination;
+			itsPlayerAngle = ((Component)itsPlayerCollider).transform.eulerAngles.y;
+			itsStatusTable[0] = itsCurrentOccurrenceId;
+			itsStatusTable[1] = Mathf.RoundToInt(itsPlayerAngle);
+			UserPrefsManager.SetIntTable("B000000", itsStatusTable);
+			RevertFieldStatus(theInitializeFlag: false);
+			itsOccurrenceTable[itsCurrentOccurrenceId].RespawnPlayer();
+			CameraViewController.CameraMoved();
+			itsEnvironmentRoot.BroadcastMessage("PlayerMoved");
+			yield return new WaitForSeconds(0.5f);
+			itsPlayerController.ReleaseMove(true);
+			itsPlayerController.RefreshVigor(true);
+			PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u79fb\u52d5\u5fa9\u5e30\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+			isRecordingEnable = true;
+		}
+	}
+
+	public virtual void RespawnPlayer()
+	{
+		Transform transform = null;
+		transform = ((Component)itsPlayerCollider).transform;
+		transform.position = itsRespawnPoint;
+		float num = itsPlayerAngle;
+		Vector3 eulerAngles = transform.eulerAngles;
+		eulerAngles.y = num;
+		transform.eulerAngles = eulerAngles;
+	}
+
+	private void RevertFieldStatus(bool theInitializeFlag)
+	{
+		FieldStatusManager[] array = null;
+		FieldStatusManager fieldStatusManager = null;
+		array = (FieldStatusManager[])(object)UnityEngine.Object.FindObjectsOfType(typeof(FieldStatusManager));
+		if (array == null)
+		{
+			return;
+		}
+		foreach (FieldStatusManager item in array)
+		{
+			fieldStatusManager = item;
+			fieldStatusManager.RevertStatus(theInitializeFlag);
+		}
+	}
+
+	public static int GetNextOccurrence()
+	{
+		int result = default(int);
+		int one = default(int);
+		result = 0;
+		if (0 < itsCurrentOccurrenceId && 1 < Extensions.get_length(itsOccurrenceTable))
+		{
+			one = itsCurrentOccurrenceId;
+			for (int i = 1; i < Extensions.get_length(itsOccurrenceTable); i++)
+			{
+				int num = (one + i) % Extensions.get_length(itsOccurrenceTable);
+				if (0 < num && (bool)itsOccurrenceTable[num] && 0 < itsOccurrenceTable[num].GetOccurrenceStatus())
+				{
+					result = num;
+					break;
+				}
+			}
+		}
+		return result;
+	}
+
+	public virtual int GetOccurrenceStatus()
+	{
+		if (itsCounterTable == null)
+		{
+			return -1;
+		}
+		return itsCounterTable[0];
+	}
+
+	public static void ExitPlayer()
+	{
+		itsMasterOccurrence.ExitRequest();
+	}
+
+	private void ExitRequest()
+	{
+		StartCoroutine(ExitSequence());
+	}
+
+	private IEnumerator ExitSequence()
+	{
+		isRecordingEnable = false;
+		itsPlayerController.HoldMove(true);
+		yield return null;
+		PlayerMessageManager.ClearMessage();
+		yield return new WaitForSeconds(0.1f);
+		SceneManager.LoadScene("EntranceHall");
+	}
+
+	public virtual void Main()
+	{
+	}
+}

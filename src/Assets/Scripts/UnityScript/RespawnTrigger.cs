@@ -1,0 +1,31 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+public class RespawnTrigger : MonoBehaviour
+{
+	private RespawnController itsHost;
+
+	private bool isActive;
+
+	public virtual IEnumerator Start()
+	{
+		isActive = false;
+		itsHost = ((Component)((Component)transform).parent).GetComponent<RespawnController>();
+		yield return new WaitForSeconds(800f / 1000f);
+		isActive = true;
+	}
+
+	public virtual void OnTriggerEnter(Collider theTarget)
+	{
+		if (isActive && ((Component)theTarget).tag == "Player")
+		{
+			itsHost.PlayerIn(theTarget);
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

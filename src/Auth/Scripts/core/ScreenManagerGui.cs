@@ -1,0 +1,14 @@
+using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class ScreenManagerGui : MonoBehaviour{
+	
+	public virtual void ChangeMatrix (Matrix4x4 theGuiMatrix){
+		this.gameObject.SendMessage("ChangeGuiMatrix", theGuiMatrix, SendMessageOptions.DontRequireReceiver);
+	}
+	
+	public virtual void Main (){
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class DamageFieldTrigger : MonoBehaviour{
+	
+	public virtual void OnTriggerStay (Collider theTarget){
+		if (theTarget.tag == "Player") {
+			((GamePlayerController)theTarget.GetComponent(typeof(GamePlayerController))).AddDamage();
+		}
+	}
+	
+	public virtual void Main (){
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class DummyObjectCleaner : MonoBehaviour{
+	
+	public virtual void Start (){
+		Object.Destroy(this.gameObject, Random.Range(0.2f, 0.5f));
+	}
+	
+	public virtual void Main (){
+	}
+}
