@@ -75,7 +75,7 @@ static class Program {
 		return text;
 	}
 
-	static string Angles(Vector3 e) => FormattableString.Invariant($"({e.x:0.0}, {e.y:0.0}, {e.z:0.0})");
+	static string Angles(Vector3 e) => FormattableString.Invariant($"({e.x + 0.0:0.0}, {e.y + 0.0:0.0}, {e.z + 0.0:0.0})");
 
 	static void PrintGui() {
 		var gui = Engine.Drawn.Count == 0 ? "gui none" : string.Join("\n", Engine.Drawn);

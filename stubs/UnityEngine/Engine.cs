@@ -38,7 +38,13 @@ namespace UnityEngine {
 		internal static void Log(string text) => Output("log " + text);
 
 		// ---- host's controls ----
-		public static GameObject Find(string name) => LiveObjects().FirstOrDefault(o => o.name == name);
+		// An object by its name, or by a path of names ("Parent/Child") where a child's name is not unique.
+		public static GameObject Find(string name) {
+			var path = name.Split('/');
+			var t = LiveObjects().FirstOrDefault(o => o.name == path[0])?.transform;
+			foreach (var step in path.Skip(1)) t = t?.Find(step);
+			return t?.gameObject;
+		}
 		public static void MakePrefab(GameObject template) {
 			foreach (var t in template.transform.SelfAndDescendants()) t.gameObject.isPrefab = true;
 		}

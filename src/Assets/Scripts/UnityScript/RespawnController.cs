@@ -230,7 +230,7 @@ public class RespawnController : MonoBehaviour
 		itsPlayerController.RefreshVigor(true);
 		if (theStartMode)
 		{
-			PlayerMessageManager.OpenMessage((0 >= itsCurrentOccurrenceId) ? "\u3088\u3046\u3053\u305d\u7d61\u8c2f\u5cf6\u3078\u3002" : RuntimeServices.op_Addition("\u518d\u958b\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+			PlayerMessageManager.OpenMessage((0 >= itsCurrentOccurrenceId) ? "\u3088\u3046\u3053\u305d\u7d61\u8b0e\u5cf6\u3078\u3002" : RuntimeServices.op_Addition("\u518d\u958b\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
 		}
 		else
 		{
