@@ -282,7 +282,9 @@ static class MechIsland {
 		var fountain = Make("Fountain", null, 195, 0, 5).AddComponent<FountainController>();
 		for (int i = 0; i < 7; i++) fountain.itsEmitter[i] = Make("FountainEmitter" + i, fountain.transform, i - 3, 0, 0).AddComponent<ParticleSystem>();
 		terraceController.itsFountainController = fountain;
-		terraceController.itsGateController = Make("TerraceGate", null, 200, 0, 0).AddComponent<TerraceGateController>();
+		var terraceGate = Make("TerraceGate", null, 200, 0, 0);
+		terraceGate.transform.localEulerAngles = new Vector3(0, 12.5f, 0);
+		terraceController.itsGateController = terraceGate.AddComponent<TerraceGateController>();
 		for (int i = 0; i < 7; i++) {
 			var knob = Make("TerraceKnob" + i, terrace, 0.1f * (i - 3), 1.3f, 0);
 			var knobTrigger = knob.AddComponent<TerraceSwTrigger>();

@@ -99,7 +99,7 @@ namespace UnityEngine {
 	public class ParticleSystem : Component {
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; Engine.Output($"particles {name} play"); }
-		public void Stop() { isPlaying = false; Engine.Output($"particles {name} stop"); }
+		public void Stop() { if (isPlaying) Engine.Output($"particles {name} stop"); isPlaying = false; }
 	}
 
 	public static class RenderSettings {
