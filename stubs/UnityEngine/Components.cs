@@ -75,7 +75,8 @@ namespace UnityEngine {
 			var from = transform.position;
 			if (itsLastPosition is not Vector3 last || last.x != from.x || last.y != from.y || last.z != from.z) itsGroundY = from.y;
 			var to = from + motion;
-			isGrounded = motion.y <= 0 && to.y <= itsGroundY;
+			// a zero move is no move: it meets nothing, as with Unity's controller
+			isGrounded = (motion.x != 0 || motion.y != 0 || motion.z != 0) && motion.y <= 0 && to.y <= itsGroundY;
 			if (isGrounded) to.y = itsGroundY;
 			transform.position = to;
 			itsLastPosition = transform.position;
