@@ -67,12 +67,13 @@ static class Program {
 		if (!o) return $"show {name} not found";
 		var t = o.transform;
 		var text = $"show {name} position {t.position} local {t.localPosition} euler {Angles(t.localEulerAngles)}";
-		if (o.GetComponent<Renderer>() is Renderer r) text += $" renderer {(r.enabled ? "on" : "off")} {r.material?.name} {r.material?.color}";
+		if (o.GetComponent<Renderer>() is Renderer r) text += $" renderer {(r.enabled ? "on" : "off")} {r.material?.name} {r.material?.color}" +
+			FormattableString.Invariant($" offset {r.material?.mainTextureOffset.x:0.###}");
 		if (o.GetComponent<Collider>() is Collider c) text += $" collider {(c.enabled ? "on" : "off")}";
 		if (o.GetComponent<Light>() is Light l) text += $" light {(l.enabled ? "on" : "off")}";
 		if (o.GetComponent<Camera>() is Camera cam) text += FormattableString.Invariant(
 			$" camera {(cam.enabled ? "on" : "off")} rect ({cam.rect.x:0.###},{cam.rect.y:0.###},{cam.rect.width:0.###},{cam.rect.height:0.###}) clear {cam.clearFlags} far {cam.farClipPlane} fog {RenderSettings.fogDensity:0.####} {RenderSettings.fogColor}");
-		foreach (var mb in o.GetComponents()) text += " DEBUG " + mb.GetType().Name + ":" + string.Join(",", mb.GetType().GetFields(System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).Where(f => f.Name.Contains("Phase")).Select(f => f.Name + "=" + f.GetValue(mb)));
+
 		return text;
 	}
 
