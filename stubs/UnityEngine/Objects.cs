@@ -55,7 +55,6 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T>() where T : class => GetComponent(typeof(T)) as T;
-		public Component[] GetComponents() => components.ToArray();
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
