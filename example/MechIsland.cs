@@ -126,7 +126,7 @@ static class MechIsland {
 
 		var camera = Assets.Make("MainCamera", itsPlayer, 0, 0.8f, 0);
 		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		camera.AddComponent<Camera>().farClipPlane = 250;
 		itsCameraView = camera.AddComponent<CameraViewController>();
 		itsCameraView.itsWaterPlane = itsWater;
 		itsCameraView.itsOffshoreRenderer = offshore;

@@ -39,7 +39,21 @@ public sealed class Play : IDisposable {
 	}
 
 	// A new player on the entrance hall's entry 8, in the island.
-	public Play Enter(int entry = 8) => Do($"wait 0.5\nclick 480 {entry * 35 + 175}\nwait 4");
+	public Play Enter(int entry = 8) => Do($"wait 0.5\nclick 480 {entry * 35 + 175}\nwait 2");
+
+	// Runs the game in short waits until a printed line starts so (a message shows only for a while).
+	public string WaitFor(string start, float seconds) {
+		for (float t = 0; t < seconds; t += 0.5f) {
+			Do("wait 0.5\nshow ~");
+			string seen = null;
+			Next(l => {
+				if (seen == null && l.StartsWith(start)) seen = l;
+				return l == "show ~ not found";
+			});
+			if (seen != null) return seen;
+		}
+		throw new Xunit.Sdk.XunitException($"not seen in {seconds} s: {start}\n" + string.Join("\n", Output.TakeLast(40)));
+	}
 
 	// Lines up to and including the first that matches.
 	public string Next(Func<string, bool> match) {
