@@ -27,8 +27,8 @@ namespace UnityEngine {
 	public class Material : Object {
 		public Color color = new Color(1, 1, 1);
 		public Vector2 mainTextureOffset;
-		public readonly System.Collections.Generic.Dictionary<string, Color> colors = new();
-		public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
+		readonly System.Collections.Generic.Dictionary<string, Color> itsColors = new();
+		public void SetColor(string propertyName, Color value) => itsColors[propertyName] = value;
 	}
 	public class Texture : Object { }
 	public class Texture2D : Texture { }
@@ -71,7 +71,7 @@ namespace UnityEngine {
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
 
-		public CollisionFlags Move(Vector3 motion) {
+		public void Move(Vector3 motion) {
 			var from = transform.position;
 			if (itsLastPosition is not Vector3 last || last.x != from.x || last.y != from.y || last.z != from.z) itsGroundY = from.y;
 			var to = from + motion;
@@ -82,10 +82,8 @@ namespace UnityEngine {
 			itsLastPosition = transform.position;
 			velocity = Time.deltaTime > 0 ? (to - from) / Time.deltaTime : Vector3.zero;
 			if (isGrounded) Engine.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { normal = Vector3.up });
-			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
 	}
-	public enum CollisionFlags { None = 0, Below = 4 }
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
@@ -98,7 +96,7 @@ namespace UnityEngine {
 	}
 
 	public class ParticleSystem : Component {
-		public bool isPlaying { get; private set; }
+		bool isPlaying;
 		public void Play() { isPlaying = true; Engine.Output($"particles {name} play"); }
 		public void Stop() { if (isPlaying) Engine.Output($"particles {name} stop"); isPlaying = false; }
 	}

@@ -161,7 +161,7 @@ namespace UnityEngine {
 
 		public Vector3 forward => rotation * Vector3.forward;
 
-		public Vector3 TransformPoint(Vector3 p) {
+		internal Vector3 TransformPoint(Vector3 p) {
 			var local = itsLocalPosition + itsLocalRotation * Vector3.Scale(localScale, p);
 			return itsParent == null ? local : itsParent.TransformPoint(local);
 		}

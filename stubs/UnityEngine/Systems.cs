@@ -105,8 +105,6 @@ namespace UnityEngine {
 				(p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + Escape(p.Key) + "\t" +
 				Escape(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
 		}
-		// Host and tests: forget what is in memory, so that the next read comes from the file.
-		public static void Reload() => itsValues = null;
 
 		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static void DeleteKey(string key) => Values.Remove(key);
