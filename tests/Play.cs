@@ -38,6 +38,9 @@ public sealed class Play : IDisposable {
 		return this;
 	}
 
+	// A click on an object: pressed, released, then the game runs a while.
+	public static string Press(string name, float wait) => $"down {name}\nup\nwait {wait}";
+
 	// A new player on the entrance hall's entry 8, in the island.
 	public Play Enter(int entry = 8) => Do($"wait 0.5\nclick 480 {entry * 35 + 175}\nwait 2");
 
