@@ -62,7 +62,9 @@ public class PowerTests {
 		var before = Play.Numbers(play.Show("LighthouseBeam"), "euler")[1];
 		play.Do("wait 1");
 		Assert.NotEqual(before, Play.Numbers(play.Show("LighthouseBeam"), "euler")[1]);
-		play.Do("down LighthouseSw\nwait 3\nup\nwait 2");
+		play.Do("goto -500 0.85 0");
+		Assert.Contains(Enumerable.Range(0, 300).Select(_ => play.Do("wait 0.02").Show("LighthouseFlare")), l => l.Contains("renderer on"));
+		play.Do("goto 590 0.85 -1\ndown LighthouseSw\nwait 3\nup\nwait 2");
 		Assert.Contains("LampOff", play.Show("LighthouseLamp"));
 	}
 
