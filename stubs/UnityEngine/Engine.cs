@@ -201,16 +201,19 @@ namespace UnityEngine {
 		// ---- objects ----
 		internal static void ScheduleDestroy(Object obj, float t) => itsDestroyQueue.Add((obj, Time.itsTime + t));
 
+		// The scripts destroy game objects only: the object, its children and their components go.
 		static void DestroyNow(Object obj) {
-			var dying = obj is GameObject g ? g.transform.SelfAndDescendants().SelectMany(t => t.gameObject.components.Cast<Object>().Append(t.gameObject)).ToList()
-				: new List<Object> { obj };
-			foreach (var o in dying) {
-				o.destroyed = true;
-				if (o is MonoBehaviour b) foreach (var c in b.coroutines) c.done = true;
-				if (o is Component c2) { itsComponents.Remove(c2); c2.gameObject.components.Remove(c2); }
-				if (o is GameObject go) itsObjects.Remove(go);
+			var root = (GameObject)obj;
+			foreach (var t in root.transform.SelfAndDescendants().ToList()) {
+				t.gameObject.destroyed = true;
+				itsObjects.Remove(t.gameObject);
+				foreach (var c in t.gameObject.components) {
+					c.destroyed = true;
+					itsComponents.Remove(c);
+					if (c is MonoBehaviour b) foreach (var routine in b.coroutines) routine.done = true;
+				}
 			}
-			if (obj is GameObject root) root.transform.parent?.children.Remove(root.transform);
+			root.transform.parent?.children.Remove(root.transform);
 		}
 
 		// Instantiate: the object and its children, components and field values copied; references into the copied

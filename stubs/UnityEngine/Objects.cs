@@ -19,12 +19,9 @@ namespace UnityEngine {
 		public override int GetHashCode() => base.GetHashCode();
 
 		public static void Destroy(Object obj, float t = 0) => Engine.ScheduleDestroy(obj, t);
+		// The scripts instantiate game objects only.
 		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object {
-			var source = original as GameObject ?? (original as Component).gameObject;
-			var clone = Engine.Clone(source, parent);
-			return original is GameObject ? clone as T : clone.GetComponent(original.GetType()) as T;
-		}
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original as GameObject, parent) as T;
 		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
 		public static Object[] FindObjectsOfType(Type type) {
 			var found = Engine.LiveComponents().Where(type.IsInstanceOfType).ToArray();
