@@ -323,7 +323,7 @@ static class MechIsland {
 		var elevatorOut = Make("ElevatorOut", null, 240, 0, 0);
 		ElevatorTrigger(elevatorOut, 0.85f);
 		Paint(Make("ElevatorOutFloor", elevatorOut.transform, 0, 0, 0), "ElevatorFloor");
-		Paint(Make("ElevatorOutRing", elevatorOut.transform, 0, 0.05f, 0), "ElevatorRing");
+		Paint(Make("ElevatorOutRing", elevatorOut.transform, 0, 0.05f, 0), "ElevatorRing").material.color = new Color(1, 0, 0);
 		var elevatorIn = Make("ElevatorIn", null, 10240, 0, 0);
 		ElevatorTrigger(elevatorIn, -5.15f);
 		Make("ElevatorInFloor", elevatorIn.transform, 0, 0, 0);
@@ -501,7 +501,7 @@ static class MechIsland {
 		var o = Make(name, null, x, 1, z);
 		var sw = o.AddComponent<PowerStationSwController>();
 		sw.itsHostObject = hostObject;
-		Paint(Make("PowerStationSwBar", o.transform, 0, 0.3f, 0), name + "Bar");
+		Paint(Make("PowerStationSwBar", o.transform, 0, 0.3f, 0), name + "Bar").material.mainTextureOffset = new Vector2(0.5f, 0);
 		sw.itsButtons = new PowerStationSwButtonController[10];
 		for (int i = 0; i < 10; i++) {
 			var button = Make(name + "Button" + i, o.transform, 0.1f * i - 0.45f, 0, 0);

@@ -17,6 +17,7 @@ public class PowerTests {
 	public void J30_FullBarsRaiseThePolesTheBeamLiftsTheChandelierAndADiskRestoresThem() {
 		using var first = new Play();
 		first.Enter();
+		Assert.EndsWith("offset 0.5", first.Show("ChandelierSw/PowerStationSwBar"));
 		FillBar(first, "PowerStationSw", 495, 0);
 		first.Do("wait 12");
 		Assert.Equal(0f, Play.Numbers(first.Show("PowerStationPole"), "local")[1]);

@@ -19,6 +19,7 @@ public class TransportTests {
 		using var play = new Play();
 		play.Enter().Do("goto 240 0.85 0\nwait 8");
 		Assert.Equal(new[] { 240f, 0.85f, 0f }, Play.Numbers(play.Show("Player"), "position"));
+		Assert.Contains("ElevatorRing RGBA(1.000, 0.000, 0.000", play.Show("ElevatorOutRing"));
 		play.Do(ElevatorSwitch + Play.Press("GeneralSwitchElevator/GeneralSwitchShaft/GeneralSwitchKnob", 1) + "\ngoto 240 0.85 0\nwait 8");
 		Assert.Equal(new[] { 240f, 0.85f, 0f }, Play.Numbers(play.Show("Player"), "position"));
 		Assert.Contains("ElevatorRing RGBA(1.000, 0.000, 0.000", play.Show("ElevatorOutRing"));
