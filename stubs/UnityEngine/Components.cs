@@ -30,8 +30,7 @@ namespace UnityEngine {
 		readonly System.Collections.Generic.Dictionary<string, Color> itsColors = new();
 		public void SetColor(string propertyName, Color value) => itsColors[propertyName] = value;
 	}
-	public class Texture : Object { }
-	public class Texture2D : Texture { }
+	public class Texture2D : Object { }
 	public class AudioClip : Object { }
 	public class TextAsset : Object {
 		public TextAsset(string text) { this.text = text; }

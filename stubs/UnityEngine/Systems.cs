@@ -7,14 +7,12 @@ using System.IO;
 using System.Linq;
 
 namespace UnityEngine {
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal System.Collections.IEnumerator routine;
 		internal MonoBehaviour owner;
 		internal string name;
@@ -130,8 +128,8 @@ namespace UnityEngine {
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style) => Record("label", position, text);
-		public static void DrawTexture(Rect position, Texture image) => Record("texture", position, image?.name);
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) => DrawTexture(position, image);
+		public static void DrawTexture(Rect position, Texture2D image) => Record("texture", position, image?.name);
+		public static void DrawTexture(Rect position, Texture2D image, ScaleMode scaleMode) => DrawTexture(position, image);
 
 		public static bool Button(Rect position, string text, GUIStyle style) {
 			Record("button", position, text);
