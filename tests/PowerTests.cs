@@ -39,6 +39,18 @@ public class PowerTests {
 	}
 
 	[Fact]
+	public void J30_AfterARevertInTheMiddleOfTheGameTheSwitchLightsOneButtonAtATime() {
+		using var play = new Play();
+		play.Enter().Do("goto 495 0.85 -1\nwait 7\nhold Break\nwait 0.1\nfree Break\nclick 480 210\nwait 1\ngoto 495 0.85 -1\nwait 5");
+		for (int step = 0; step < 30; step++) {
+			play.Do("wait 0.1");
+			var lit = Enumerable.Range(0, 10).Where(i => Play.Numbers(play.Show($"PowerStationSwButton{i}"), "local")[1] > -0.025f).ToList();
+			Assert.True(lit.Count < 2, $"lit at once: {string.Join(",", lit)}");
+			if (lit.Count > 0) play.Do($"down PowerStationSwButton{lit[0]}\nup");
+		}
+	}
+
+	[Fact]
 	public void J17_J30_TheSwitchLidOpensForThePlayerOnlyWhileTheChandelierIsUp() {
 		using var play = new Play();
 		play.Enter().Do("goto 120 0.85 -1.5\nwait 3");

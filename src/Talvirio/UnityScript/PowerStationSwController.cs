@@ -218,6 +218,7 @@ public class PowerStationSwController : MonoBehaviour
         {
             if (itsPhase != 1)
             {
+                StopAllCoroutines();
                 itsBarLevel = 0;
                 float a0_0 = 0.5f;
                 Vector2 temp_10 = itsBarMaterial.mainTextureOffset;
