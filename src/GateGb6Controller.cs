@@ -59,8 +59,6 @@ public class GateGb6Controller : MonoBehaviour{
 
 		itsTrigger.enabled=false;
 		StartCoroutine(DoorOpenSequence(theTarget));
-
-		itsTrigger.enabled=true;
 		}
 
 
@@ -119,5 +117,7 @@ public class GateGb6Controller : MonoBehaviour{
 		itsCollider.enabled=true;
 		itsDoorR.localPosition=new Vector3(0,itsDoorR.localPosition.y,itsDoorR.localPosition.z);
 		itsDoorL.localPosition=new Vector3(0,itsDoorL.localPosition.y,itsDoorL.localPosition.z);
+
+		itsTrigger.enabled=true;
 		}
 	}

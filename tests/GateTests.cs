@@ -72,6 +72,8 @@ public class GateTests {
 		Assert.EndsWith("collider on", play.Show("GateGb6A"));
 		play.Do("goto 120 0.85 10\nwait 1.5");
 		Assert.EndsWith("collider off", play.Show("GateGb6A"));
+		play.Do("goto 120 0.85 8\nwait 0.3\ngoto 120 0.85 10\nwait 0.2");
+		Assert.Equal(0.7f, Play.Numbers(play.Show("GateGb6A/GateGb6CloseR"), "local")[0]);
 		play.Do("goto 120 0.85 30\nwait 3");
 		Assert.EndsWith("collider on", play.Show("GateGb6A"));
 		play.Do("goto 120 0.85 -1\nwait 0.5\n" + Play.Press("GateGb6SwButton", 1));
