@@ -92,6 +92,8 @@ public class GateTests {
 		Assert.Equal(1.85f, Play.Numbers(play.Show("GateGb7Guide"), "local")[1]);
 		play.Do(Play.Press("GateGb7Button", 3));
 		Assert.Equal(0f, Play.Numbers(play.Show("GateGb7Guide"), "local")[1]);
+		play.Do(Play.Press("GateGb7Button", 0.3f) + "\n" + Play.Revert + "\nwait 3\ngoto 148.5 0.85 -1.5\nwait 0.5\n" + Play.Press("GateGb7Button", 5));
+		Assert.Equal(1.85f, Play.Numbers(play.Show("GateGb7Guide"), "local")[1]);
 	}
 
 	[Fact]

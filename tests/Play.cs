@@ -41,6 +41,9 @@ public sealed class Play : IDisposable {
 	// A click on an object: pressed, released, then the game runs a while.
 	public static string Press(string name, float wait) => $"down {name}\nup\nwait {wait}";
 
+	// The game menu's 直前の記録盤へ戻る: back to the last record disk (a new player's start).
+	public const string Revert = "hold Break\nwait 0.1\nfree Break\nclick 480 210";
+
 	// A new player on the entrance hall's entry 8, in the island.
 	public Play Enter(int entry = 8) => Do($"wait 0.5\nclick 480 {entry * 35 + 175}\nwait 2");
 

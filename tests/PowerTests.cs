@@ -41,7 +41,7 @@ public class PowerTests {
 	[Fact]
 	public void J30_AfterARevertInTheMiddleOfTheGameTheSwitchLightsOneButtonAtATime() {
 		using var play = new Play();
-		play.Enter().Do("goto 495 0.85 -1\nwait 7\nhold Break\nwait 0.1\nfree Break\nclick 480 210\nwait 1\ngoto 495 0.85 -1\nwait 5");
+		play.Enter().Do("goto 495 0.85 -1\nwait 7\n" + Play.Revert + "\nwait 1\ngoto 495 0.85 -1\nwait 5");
 		for (int step = 0; step < 30; step++) {
 			play.Do("wait 0.1");
 			var lit = Enumerable.Range(0, 10).Where(i => Play.Numbers(play.Show($"PowerStationSwButton{i}"), "local")[1] > -0.025f).ToList();
@@ -78,6 +78,13 @@ public class PowerTests {
 		play.Do("goto -500 0.85 0");
 		Assert.Contains(Enumerable.Range(0, 300).Select(_ => play.Do("wait 0.02").Show("LighthouseFlare")), l => l.Contains("renderer on"));
 		play.Do("goto 590 0.85 -1\ndown LighthouseSw\nwait 3\nup\nwait 2");
+		Assert.Contains("LampOff", play.Show("LighthouseLamp"));
+	}
+
+	[Fact]
+	public void J31_ARevertWhileTheSwitchSettlesAtTheTopLeavesTheLampAsRestored() {
+		using var play = new Play();
+		play.Enter().Do("goto 590 0.85 -1\nwait 21\ndown LighthouseSw\nwait 5.8\nup\n" + Play.Revert + "\nwait 4");
 		Assert.Contains("LampOff", play.Show("LighthouseLamp"));
 	}
 

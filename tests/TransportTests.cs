@@ -1,4 +1,5 @@
 // Jobs J22-J29: transports, played through the example host.
+using System.Linq;
 using Xunit;
 
 public class TransportTests {
@@ -86,6 +87,13 @@ public class TransportTests {
 		second.Do("goto 360 0.85 -1\nwait 0.5\n" + Play.Press("Bridge1Lever", 8) + "\ngoto 380 0.85 19\nwait 0.5\n" + Play.Press("Bridge3Lever", 5));
 		Assert.Equal(350f, Play.Numbers(second.Show("Bridge1Act"), "euler")[2]);
 		Assert.Equal(0f, Play.Numbers(second.Show("Bridge3Girder2"), "local")[1]);
+	}
+
+	[Fact]
+	public void J28_ARevertWhileTheGirdersMoveLeavesThemAllAsRestored() {
+		using var play = new Play();
+		play.Enter().Do("goto 380 0.85 19\nwait 0.5\ndown Bridge3Lever\nup\n" + Play.Revert + "\nwait 4");
+		Assert.All(Enumerable.Range(0, 5), i => Assert.Equal(0f, Play.Numbers(play.Show("Bridge3Girder" + i), "local")[1]));
 	}
 
 	[Fact]

@@ -70,6 +70,7 @@ public class GateGb7Controller : MonoBehaviour
     }
     
     public void RevertFieldStatus(){
+        StopAllCoroutines();
         if(itsFieldStatusManager){
             if(itsFieldStatusManager.GetData(0) == 3){
                 itsPhase = 3;

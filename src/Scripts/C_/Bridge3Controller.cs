@@ -39,6 +39,7 @@ public class Bridge3Controller : MonoBehaviour
 
     public virtual void GoDownImmediate()
     {
+        StopAllCoroutines();
         itsGirderPhase = 2;
         itsGirderController[0].GoDownImmediate();
         itsGirderController[1].GoDownImmediate();
@@ -73,6 +74,7 @@ public class Bridge3Controller : MonoBehaviour
 
     public virtual void GoUpImmediate()
     {
+        StopAllCoroutines();
         itsGirderPhase = 0;
         itsGirderController[0].GoUpImmediate();
         itsGirderController[1].GoUpImmediate();

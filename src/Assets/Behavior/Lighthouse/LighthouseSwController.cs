@@ -200,6 +200,8 @@ public class LighthouseSwController : MonoBehaviour
     
     public void RevertFieldStatus()
     {
+        itsPhase        = 0;
+        
         if(itsFieldStatusManager)
             itsLocalEulerZ  = itsFieldStatusManager.GetData(0);
         else
