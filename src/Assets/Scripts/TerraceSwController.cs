@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class TerraceSwController : MonoBehaviour
@@ -122,9 +121,9 @@ public class TerraceSwController : MonoBehaviour
 			}
 		}
 	}
-	private void TestGate(object theFountainPattern)
+	private void TestGate(int theFountainPattern)
 	{
-		if (RuntimeServices.EqualityOperator(theFountainPattern, itsGateKey[itsGateCount]))
+		if (theFountainPattern == itsGateKey[itsGateCount])
 		{
 			if (itsGateCount < 3)
 				itsGateCount++;

@@ -27,7 +27,7 @@ public class PowerStationSwController : MonoBehaviour
 
     public void Start()
     {
-        int i = default(int);
+        int i;
         itsBarMaterial = transform.Find("PowerStationSwBar").GetComponent<Renderer>().material;
         for (i = 0; i < itsButtons.Length; i++)
         {
@@ -38,37 +38,29 @@ public class PowerStationSwController : MonoBehaviour
 
     public void Update()
     {
-        PowerStationSwController self = this;
         switch (itsPhase)
         {
             case 0:
                 itsPhase = 1;
-                StartCoroutine(self.PlayerTestSwquence());
+                StartCoroutine(PlayerTestSequence());
                 break;
             case 2:
             case 3:
                 if (0 < itsBarLevel)
                 {
                     itsBarLevel = Mathf.Max(itsBarLevel - 0.02f*Time.deltaTime, 0);
-                    float b = Mathf.Clamp01(1 - itsBarLevel)*0.5f;
-                    Vector2 a = itsBarMaterial.mainTextureOffset;
-                    float v = a.x = b;
-                    Vector2 v1 = a;
-                    itsBarMaterial.mainTextureOffset = v1;
+                    Vector2 theOffset = itsBarMaterial.mainTextureOffset;
+                    theOffset.x = Mathf.Clamp01(1 - itsBarLevel)*0.5f;
+                    itsBarMaterial.mainTextureOffset = theOffset;
                 }
                 break;
         }
     }
 
-    private IEnumerator PlayerTestSwquence()
+    private IEnumerator PlayerTestSequence()
     {
-        PowerStationSwButtonController theButton = null;
-        IEnumerator enumerator = itsButtons.GetEnumerator();
-        while (enumerator.MoveNext())
+        foreach (PowerStationSwButtonController theButton in itsButtons)
         {
-            object temp_3 = enumerator.Current;
-            if (!(temp_3 is PowerStationSwButtonController)) temp_3 = Boo.Lang.Runtime.RuntimeServices.Coerce(temp_3, typeof(PowerStationSwButtonController));
-            theButton = (PowerStationSwButtonController) temp_3;
             theButton.ButtonReset();
         }
         while (7 < (CameraViewController.itsViewPoint - itsTransform.position).magnitude) yield return new WaitForSeconds(5);
@@ -78,15 +70,11 @@ public class PowerStationSwController : MonoBehaviour
 
     private IEnumerator ButtonMoveSequence()
     {
-        int theActiveButton = default(int);
+        int theActiveButton;
         itsBarLevel = 0;
-        float temp_4;
-        float a = temp_4 = 0.5f;
-        Vector2 temp_5;
-        Vector2 b = temp_5 = itsBarMaterial.mainTextureOffset;
-        float a0_0 = b.x = a;
-        Vector2 b0_0 = b;
-        itsBarMaterial.mainTextureOffset = b0_0;
+        Vector2 theOffset = itsBarMaterial.mainTextureOffset;
+        theOffset.x = 0.5f;
+        itsBarMaterial.mainTextureOffset = theOffset;
         while (true)
         {
             yield return new WaitForSeconds(0.2f);
@@ -112,13 +100,8 @@ public class PowerStationSwController : MonoBehaviour
 
     private IEnumerator ButtonHoldSequence()
     {
-        PowerStationSwButtonController theButton = null;
-        IEnumerator enumerator = itsButtons.GetEnumerator();
-        while (enumerator.MoveNext())
+        foreach (PowerStationSwButtonController theButton in itsButtons)
         {
-            object temp_6 = enumerator.Current;
-            if (!(temp_6 is PowerStationSwButtonController)) temp_6 = Boo.Lang.Runtime.RuntimeServices.Coerce(temp_6, typeof(PowerStationSwButtonController));
-            theButton = (PowerStationSwButtonController) temp_6;
             theButton.ButtonStart(false);
         }
         itsPhase = 5;
@@ -126,12 +109,8 @@ public class PowerStationSwController : MonoBehaviour
         while (itsPhase == 5) yield return null;
         itsHostObject.SendMessage("GoDown");
         yield return new WaitForSeconds(0.1f);
-        IEnumerator iterator0 = itsButtons.GetEnumerator();
-        while (iterator0.MoveNext())
+        foreach (PowerStationSwButtonController theButton in itsButtons)
         {
-            object temp_7 = iterator0.Current;
-            if (!(temp_7 is PowerStationSwButtonController)) temp_7 = Boo.Lang.Runtime.RuntimeServices.Coerce(temp_7, typeof(PowerStationSwButtonController));
-            theButton = (PowerStationSwButtonController) temp_7;
             theButton.ButtonReset();
         }
         yield return new WaitForSeconds(0.1f);
@@ -140,25 +119,16 @@ public class PowerStationSwController : MonoBehaviour
 
     private IEnumerator ButtonHoldSequenceHalf()
     {
-        PowerStationSwButtonController theButton = null;
-        IEnumerator enumerator = itsButtons.GetEnumerator();
-        while (enumerator.MoveNext())
+        foreach (PowerStationSwButtonController theButton in itsButtons)
         {
-            object temp_8 = enumerator.Current;
-            if (!(temp_8 is PowerStationSwButtonController)) temp_8 = Boo.Lang.Runtime.RuntimeServices.Coerce(temp_8, typeof(PowerStationSwButtonController));
-            theButton = (PowerStationSwButtonController) temp_8;
             theButton.ButtonHold();
         }
         itsPhase = 5;
         while (itsPhase == 5) yield return null;
         itsHostObject.SendMessage("GoDown");
         yield return new WaitForSeconds(0.1f);
-        IEnumerator iterator1 = itsButtons.GetEnumerator();
-        while (iterator1.MoveNext())
+        foreach (PowerStationSwButtonController theButton in itsButtons)
         {
-            object temp_9 = iterator1.Current;
-            if (!(temp_9 is PowerStationSwButtonController)) temp_9 = Boo.Lang.Runtime.RuntimeServices.Coerce(temp_9, typeof(PowerStationSwButtonController));
-            theButton = (PowerStationSwButtonController) temp_9;
             theButton.ButtonReset();
         }
         yield return new WaitForSeconds(0.1f);
@@ -167,24 +137,21 @@ public class PowerStationSwController : MonoBehaviour
 
     public void ButtonTrigger(float theRemainTime)
     {
+        Vector2 theOffset;
         switch (itsPhase)
         {
             case 3:
                 itsBarLevel += theRemainTime*0.1f;
-                float b = Mathf.Clamp01(1 - itsBarLevel)*0.5f;
-                Vector2 a = itsBarMaterial.mainTextureOffset;
-                float v = a.x = b;
-                Vector2 v0_0 = a;
-                itsBarMaterial.mainTextureOffset = v0_0;
+                theOffset = itsBarMaterial.mainTextureOffset;
+                theOffset.x = Mathf.Clamp01(1 - itsBarLevel)*0.5f;
+                itsBarMaterial.mainTextureOffset = theOffset;
                 itsPhase = 2;
                 break;
             case 5:
                 itsBarLevel = 0;
-                float a0_0 = 0.5f;
-                Vector2 temp_10 = itsBarMaterial.mainTextureOffset;
-                float a0_1 = temp_10.x = a0_0;
-                Vector2 v0_1 = temp_10;
-                itsBarMaterial.mainTextureOffset = v0_1;
+                theOffset = itsBarMaterial.mainTextureOffset;
+                theOffset.x = 0.5f;
+                itsBarMaterial.mainTextureOffset = theOffset;
                 itsPhase = 6;
                 break;
         }
@@ -197,21 +164,17 @@ public class PowerStationSwController : MonoBehaviour
 
     public void SetStatus(bool theValue)
     {
-        PowerStationSwController self = this;
         if (theValue)
         {
             if (itsPhase != 5)
             {
                 StopAllCoroutines();
                 itsBarLevel = 1;
-                float a = 0;
-                Vector2 temp_10;
-                Vector2 b = temp_10 = itsBarMaterial.mainTextureOffset;
-                float v = b.x = a;
-                Vector2 v0_0 = b;
-                itsBarMaterial.mainTextureOffset = v0_0;
+                Vector2 theOffset = itsBarMaterial.mainTextureOffset;
+                theOffset.x = 0;
+                itsBarMaterial.mainTextureOffset = theOffset;
                 itsPhase = 4;
-                StartCoroutine(self.ButtonHoldSequenceHalf());
+                StartCoroutine(ButtonHoldSequenceHalf());
             }
         }
         else
@@ -220,11 +183,9 @@ public class PowerStationSwController : MonoBehaviour
             {
                 StopAllCoroutines();
                 itsBarLevel = 0;
-                float a0_0 = 0.5f;
-                Vector2 temp_10 = itsBarMaterial.mainTextureOffset;
-                float v = temp_10.x = a0_0;
-                Vector2 v0_1 = temp_10;
-                itsBarMaterial.mainTextureOffset = v0_1;
+                Vector2 theOffset = itsBarMaterial.mainTextureOffset;
+                theOffset.x = 0.5f;
+                itsBarMaterial.mainTextureOffset = theOffset;
                 itsPhase = 0;
             }
         }

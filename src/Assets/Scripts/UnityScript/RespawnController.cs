@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityScript.Lang;
 
 [Serializable]
 public class RespawnController : MonoBehaviour
@@ -61,12 +59,12 @@ public class RespawnController : MonoBehaviour
 			itsMasterOccurrence = this;
 			if (Application.isEditor)
 			{
-				print(RuntimeServices.op_Addition("Respawn : Master ID = ", itsOccurrenceId));
+				print("Respawn : Master ID = " + itsOccurrenceId);
 			}
 			itsStatusTable = UserPrefsManager.GetIntTable("B000000");
 			if (itsStatusTable != null)
 			{
-				if (Extensions.get_length(itsStatusTable) != 2)
+				if (itsStatusTable.Length != 2)
 				{
 					itsStatusTable = new int[2];
 					itsStatusTable[0] = 0;
@@ -95,11 +93,11 @@ public class RespawnController : MonoBehaviour
 		if (!itsOccurrenceTable[itsOccurrenceId])
 		{
 			itsOccurrenceTable[itsOccurrenceId] = this;
-			itsPrefsKey = RuntimeServices.op_Addition("B000", itsOccurrenceId.ToString("D3"));
+			itsPrefsKey = "B000" + itsOccurrenceId.ToString("D3");
 			itsCounterTable = UserPrefsManager.GetIntTable(itsPrefsKey);
 			if (itsCounterTable != null)
 			{
-				if (Extensions.get_length(itsCounterTable) < 1)
+				if (itsCounterTable.Length < 1)
 				{
 					itsCounterTable = new int[2];
 					itsCounterTable[0] = 0;
@@ -118,7 +116,7 @@ public class RespawnController : MonoBehaviour
 			itsCounterTable = null;
 			if (Application.isEditor)
 			{
-				print(RuntimeServices.op_Addition("Respawn : Duplicate occurrence ID = ", itsOccurrenceId));
+				print("Respawn : Duplicate occurrence ID = " + itsOccurrenceId);
 			}
 		}
 		itsAudio = ((Component)this).GetComponent<AudioSource>();
@@ -150,13 +148,13 @@ public class RespawnController : MonoBehaviour
 				RecordFieldStatus();
 				itsPlayerController.RefreshVigor(false);
 				itsAudio.Play();
-				PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u72b6\u614b\u3092\u8a18\u9332\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+				PlayerMessageManager.OpenMessage("\u72b6\u614b\u3092\u8a18\u9332\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No." + itsCurrentOccurrenceId, 3);
 			}
 			else
 			{
 				itsPlayerController.RefreshVigor(false);
 				itsAudio.Play();
-				PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u72b6\u614b\u3092\u8a18\u9332\u3067\u304d\u307e\u305b\u3093\u3067\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.\uff08\u91cd\u8907\uff09", itsCurrentOccurrenceId), 3);
+				PlayerMessageManager.OpenMessage("\u72b6\u614b\u3092\u8a18\u9332\u3067\u304d\u307e\u305b\u3093\u3067\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.\uff08\u91cd\u8907\uff09" + itsCurrentOccurrenceId, 3);
 			}
 		}
 	}
@@ -230,11 +228,11 @@ public class RespawnController : MonoBehaviour
 		itsPlayerController.RefreshVigor(true);
 		if (theStartMode)
 		{
-			PlayerMessageManager.OpenMessage((0 >= itsCurrentOccurrenceId) ? "\u3088\u3046\u3053\u305d\u7d61\u8b0e\u5cf6\u3078\u3002" : RuntimeServices.op_Addition("\u518d\u958b\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+			PlayerMessageManager.OpenMessage((0 >= itsCurrentOccurrenceId) ? "\u3088\u3046\u3053\u305d\u7d61\u8b0e\u5cf6\u3078\u3002" : "\u518d\u958b\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No." + itsCurrentOccurrenceId, 3);
 		}
 		else
 		{
-			PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u5fa9\u5e30\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+			PlayerMessageManager.OpenMessage("\u5fa9\u5e30\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No." + itsCurrentOccurrenceId, 3);
 		}
 		isRecordingEnable = true;
 	}
@@ -270,7 +268,7 @@ public class RespawnController : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 			itsPlayerController.ReleaseMove(true);
 			itsPlayerController.RefreshVigor(true);
-			PlayerMessageManager.OpenMessage(RuntimeServices.op_Addition("\u79fb\u52d5\u5fa9\u5e30\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No.", itsCurrentOccurrenceId), 3);
+			PlayerMessageManager.OpenMessage("\u79fb\u52d5\u5fa9\u5e30\u3057\u307e\u3057\u305f\u3002\n\u8a18\u9332\u76e4 No." + itsCurrentOccurrenceId, 3);
 			isRecordingEnable = true;
 		}
 	}
@@ -307,12 +305,12 @@ public class RespawnController : MonoBehaviour
 		int result = default(int);
 		int one = default(int);
 		result = 0;
-		if (0 < itsCurrentOccurrenceId && 1 < Extensions.get_length(itsOccurrenceTable))
+		if (0 < itsCurrentOccurrenceId && 1 < itsOccurrenceTable.Length)
 		{
 			one = itsCurrentOccurrenceId;
-			for (int i = 1; i < Extensions.get_length(itsOccurrenceTable); i++)
+			for (int i = 1; i < itsOccurrenceTable.Length; i++)
 			{
-				int num = (one + i) % Extensions.get_length(itsOccurrenceTable);
+				int num = (one + i) % itsOccurrenceTable.Length;
 				if (0 < num && (bool)itsOccurrenceTable[num] && 0 < itsOccurrenceTable[num].GetOccurrenceStatus())
 				{
 					result = num;
