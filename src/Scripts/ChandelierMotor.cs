@@ -69,18 +69,16 @@ public class ChandelierMotor : MonoBehaviour {
 		if (theValue){
 			if (itsPhase != 2){
 				itsPosY = 10f;
-				float i = itsPosY;
-				Vector3 aVectorUp = (itsTransform.position);
-				aVectorUp.y = i;
+				Vector3 aVectorUp = itsTransform.position;
+				aVectorUp.y = itsPosY;
 				itsTransform.position = aVectorUp;		
 				itsPhase = 2;
 			}
 		} else {
 			if (itsPhase != 0){
 				itsPosY = itsBaseY;
-				float i = itsPosY;
-				Vector3 aVectorDown = (itsTransform.position);
-				aVectorDown.y = i;
+				Vector3 aVectorDown = itsTransform.position;
+				aVectorDown.y = itsPosY;
 				itsTransform.position = aVectorDown;		
 				itsPhase = 0;
 			}

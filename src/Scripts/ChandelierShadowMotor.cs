@@ -37,9 +37,8 @@ public class ChandelierShadowMotor : MonoBehaviour {
 			while (true){
 				theTargetPosY = itsTarget.position.y;
 				if (0 < theTargetPosY){
-					float i = itsBasePosZ + theTargetPosY * 0.26f;
-					Vector3 aVector = (itsTransform.position);
-					aVector.z = i;
+					Vector3 aVector = itsTransform.position;
+					aVector.z = itsBasePosZ + theTargetPosY * 0.26f;
 					itsTransform.position = aVector;		
 				} else {
 					break;

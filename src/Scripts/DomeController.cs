@@ -25,9 +25,8 @@ public class DomeController : MonoBehaviour {
 		switch (itsPhase){
 		case 0:
 			itsLiftPosition = -4.1f;
-			float i = itsLiftPosition;
-			Vector3 aVector = (itsLiftTransform.localPosition);
-			aVector.y = i;
+			Vector3 aVector = itsLiftTransform.localPosition;
+			aVector.y = itsLiftPosition;
 			itsLiftTransform.localPosition = aVector;		
 			itsPhase = 1;
 			break;
@@ -57,9 +56,8 @@ public class DomeController : MonoBehaviour {
 		while (itsLiftPosition < -2.7f) {
 			yield return null;
 			itsLiftPosition += 0.5f * Time.deltaTime;;
-			float i = itsLiftPosition;
-			Vector3 aVector = (itsLiftTransform.localPosition);
-			aVector.y = i;
+			Vector3 aVector = itsLiftTransform.localPosition;
+			aVector.y = itsLiftPosition;
 			itsLiftTransform.localPosition = aVector;		
 			
 			itsPlayerTransform.position = itsPlayerDestnation + Vector3.up * itsLiftPosition;
@@ -75,9 +73,8 @@ public class DomeController : MonoBehaviour {
 		while (itsLiftPosition < 0.05f) {
 			yield return null;
 			itsLiftPosition += 2f * Time.deltaTime;;
-			float i = itsLiftPosition;
-			Vector3 aVector = (itsLiftTransform.localPosition);
-			aVector.y = i;
+			Vector3 aVector = itsLiftTransform.localPosition;
+			aVector.y = itsLiftPosition;
 			itsLiftTransform.localPosition = aVector;		
 			
 			itsPlayerTransform.position = itsPlayerDestnation + Vector3.up * itsLiftPosition;
@@ -90,9 +87,8 @@ public class DomeController : MonoBehaviour {
 		yield return null;
 		
 		itsLiftPosition = 0f;
-		float j = itsLiftPosition;
-		Vector3 aVectorj = (itsLiftTransform.localPosition);
-		aVectorj.y = j;
+		Vector3 aVectorj = itsLiftTransform.localPosition;
+		aVectorj.y = itsLiftPosition;
 		itsLiftTransform.localPosition = aVectorj;		
 		
 		itsPhase = 3;

@@ -67,9 +67,8 @@ public class ElevatorController : MonoBehaviour {
 					itsPhase = 0;
 				}
 				
-				float i = itsFloorPositionY;
-				Vector3 aVector = (itsFloorInTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFloorInTransform.localPosition;
+				aVector.y = itsFloorPositionY;
 				itsFloorInTransform.localPosition = aVector;		
 			}
 		}
@@ -108,9 +107,8 @@ public class ElevatorController : MonoBehaviour {
 			
 			if (itsFloorPositionY < -6f){
 				itsFloorPositionY = -6.0f;
-				float i = -6;
-				Vector3 aVector = (itsFloorInTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFloorInTransform.localPosition;
+				aVector.y = -6;
 				itsFloorInTransform.localPosition = aVector;		
 				
 				itsPlayerTransform.position = itsPlayerBasePosition + new Vector3(10000,-6,0);
@@ -118,9 +116,8 @@ public class ElevatorController : MonoBehaviour {
 				itsPlayerController.ReleaseMove(false);
 				itsPhase = 3;
 			} else {
-				float i = itsFloorPositionY;
-				Vector3 aVector = (itsFloorInTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFloorInTransform.localPosition;
+				aVector.y = itsFloorPositionY;
 				itsFloorInTransform.localPosition = aVector;		
 				itsPlayerTransform.position = itsPlayerBasePosition + new Vector3((itsFloorPositionY < -3f ? 10000 : 0), itsFloorPositionY, 0);
 			}
@@ -149,9 +146,8 @@ public class ElevatorController : MonoBehaviour {
 			
 			if (0 < itsFloorPositionY){
 				itsFloorPositionY = 0f;
-				float i = 0;
-				Vector3 aVector = (itsFloorInTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFloorInTransform.localPosition;
+				aVector.y = 0;
 				itsFloorInTransform.localPosition = aVector;		
 				
 				itsPlayerTransform.position = itsPlayerBasePosition + new Vector3(-10000,0,0);
@@ -159,9 +155,8 @@ public class ElevatorController : MonoBehaviour {
 				itsPlayerController.ReleaseMove(false);
 				itsPhase = 6;
 			} else {
-				float i = itsFloorPositionY;
-				Vector3 aVector = (itsFloorInTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFloorInTransform.localPosition;
+				aVector.y = itsFloorPositionY;
 				itsFloorInTransform.localPosition = aVector;		
 				itsPlayerTransform.position = itsPlayerBasePosition + new Vector3((itsFloorPositionY < -3f ? 0 : -10000), itsFloorPositionY, 0);
 			}
@@ -180,9 +175,8 @@ public class ElevatorController : MonoBehaviour {
 				itsPhase = 0;
 			}
 			
-			float i = itsFloorPositionY;
-			Vector3 aVector = (itsFloorInTransform.localPosition);
-			aVector.y = i;
+			Vector3 aVector = itsFloorInTransform.localPosition;
+			aVector.y = itsFloorPositionY;
 			itsFloorInTransform.localPosition = aVector;		
 			break;
 			}
@@ -198,9 +192,8 @@ public class ElevatorController : MonoBehaviour {
 				itsTriggerOut.SetActive(true);
 				
 				if ((itsPlayerTransform.position - itsTriggerInPosition).magnitude < 5f){
-					float i = (itsPlayerTransform.position.y + 0.001f);
-					Vector3 aVector = (itsPlayerTransform.position);
-					aVector.y = i;
+					Vector3 aVector = itsPlayerTransform.position;
+					aVector.y = itsPlayerTransform.position.y + 0.001f;
 					itsPlayerTransform.position = aVector;		
 				}
 			}

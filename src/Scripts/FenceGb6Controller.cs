@@ -28,15 +28,13 @@ public class FenceGb6Controller : MonoBehaviour {
 		while (itsPhase == 1){
 			itsBodyPosition -= 0.5f * Time.deltaTime;;
 			if (-0.98f < itsBodyPosition){
-				float i = itsBodyPosition;
-				Vector3 aVector = (itsBody.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsBody.localPosition;
+				aVector.y = itsBodyPosition;
 				itsBody.localPosition = aVector;		
 			} else {
 				itsBodyPosition = -0.98f;
-				float i = itsBodyPosition;
-				Vector3 aVector = (itsBody.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsBody.localPosition;
+				aVector.y = itsBodyPosition;
 				itsBody.localPosition = aVector;		
 				itsPhase = 2;
 			}
@@ -53,15 +51,13 @@ public class FenceGb6Controller : MonoBehaviour {
 		while (itsPhase == 3){
 			itsBodyPosition += Time.deltaTime;;
 			if (itsBodyPosition <= 0){
-				float i = itsBodyPosition;
-				Vector3 aVector = (itsBody.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsBody.localPosition;
+				aVector.y = itsBodyPosition;
 				itsBody.localPosition = aVector;		
 			} else {
 				itsBodyPosition = 0f;
-				float i = itsBodyPosition;
-				Vector3 aVector = (itsBody.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsBody.localPosition;
+				aVector.y = itsBodyPosition;
 				itsBody.localPosition = aVector;		
 				itsPhase = 4;
 			}

@@ -18,15 +18,13 @@ public class GateB2Controller : MonoBehaviour {
 			// going down
 			itsFencePos -= Time.deltaTime;
 			if (itsFencePos > -0.85f){
-				float i = itsFencePos;
-				Vector3 aVector = (itsFenceTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFenceTransform.localPosition;
+				aVector.y = itsFencePos;
 				itsFenceTransform.localPosition = aVector;		
 			} else {
 				itsFencePos = -0.85f;
-				float i = itsFencePos;
-				Vector3 aVector = (itsFenceTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFenceTransform.localPosition;
+				aVector.y = itsFencePos;
 				itsFenceTransform.localPosition = aVector;		
 				itsGatePhase = 2;
 			}
@@ -36,15 +34,13 @@ public class GateB2Controller : MonoBehaviour {
 			// going up
 			itsFencePos += Time.deltaTime;
 			if (itsFencePos < 0f){
-				float i = itsFencePos;
-				Vector3 aVector = (itsFenceTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFenceTransform.localPosition;
+				aVector.y = itsFencePos;
 				itsFenceTransform.localPosition = aVector;		
 			} else {
 				itsFencePos = 0f;
-				float i = itsFencePos;
-				Vector3 aVector = (itsFenceTransform.localPosition);
-				aVector.y = i;
+				Vector3 aVector = itsFenceTransform.localPosition;
+				aVector.y = itsFencePos;
 				itsFenceTransform.localPosition = aVector;		
 				itsGatePhase = 0;
 			}
@@ -73,9 +69,8 @@ public class GateB2Controller : MonoBehaviour {
 	public virtual void OpenGateImmediate () {
 		if (itsGatePhase != 2){
 			itsFencePos = -0.85f;
-			float i = itsFencePos;
-			Vector3 aVector = (itsFenceTransform.localPosition);
-			aVector.y = i;
+			Vector3 aVector = itsFenceTransform.localPosition;
+			aVector.y = itsFencePos;
 			itsFenceTransform.localPosition = aVector;		
 			itsGatePhase = 2;
 		}
@@ -84,9 +79,8 @@ public class GateB2Controller : MonoBehaviour {
 	public virtual void CloseGateImmediate () {
 		if (itsGatePhase != 0){
 			itsFencePos = 0f;
-			float i = itsFencePos;
-			Vector3 aVector = (itsFenceTransform.localPosition);
-			aVector.y = i;
+			Vector3 aVector = itsFenceTransform.localPosition;
+			aVector.y = itsFencePos;
 			itsFenceTransform.localPosition = aVector;		
 			itsGatePhase = 0;
 		}

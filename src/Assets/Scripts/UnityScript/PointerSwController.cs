@@ -38,9 +38,8 @@ public class PointerSwController : MonoBehaviour
 					itsKnobPosition = -15f;
 					itsPhase = 2;
 				}
-				float num = itsKnobPosition;
 				Vector3 eulerAngles = itsTransform.eulerAngles;
-				eulerAngles.x = num;
+				eulerAngles.x = itsKnobPosition;
 				itsTransform.eulerAngles = eulerAngles;
 				break;
 			}
@@ -52,9 +51,8 @@ public class PointerSwController : MonoBehaviour
 					itsKnobPosition = 3f;
 					itsPhase = 4;
 				}
-				float num = itsKnobPosition;
 				Vector3 eulerAngles = itsTransform.eulerAngles;
-				eulerAngles.x = num;
+				eulerAngles.x = itsKnobPosition;
 				itsTransform.eulerAngles = eulerAngles;
 				break;
 			}
@@ -66,9 +64,8 @@ public class PointerSwController : MonoBehaviour
 					itsKnobPosition = 0f;
 					itsPhase = 0;
 				}
-				float num = itsKnobPosition;
 				Vector3 eulerAngles = itsTransform.eulerAngles;
-				eulerAngles.x = num;
+				eulerAngles.x = itsKnobPosition;
 				itsTransform.eulerAngles = eulerAngles;
 				break;
 			}
@@ -116,9 +113,8 @@ public class PointerSwController : MonoBehaviour
 		if (itsPhase != 0)
 		{
 			itsKnobPosition = 0f;
-			float num = 0f;
 			Vector3 eulerAngles = itsTransform.eulerAngles;
-			eulerAngles.x = num;
+			eulerAngles.x = 0f;
 			itsTransform.eulerAngles = eulerAngles;
 			itsPhase = 0;
 		}

@@ -71,9 +71,8 @@ public class PowerStationController : MonoBehaviour
 					itsPolePosition = 0f;
 					itsPhase = 2;
 				}
-				float num = itsPolePosition;
 				Vector3 localPosition = itsPoleTransform.localPosition;
-				localPosition.y = num;
+				localPosition.y = itsPolePosition;
 				itsPoleTransform.localPosition = localPosition;
 				break;
 			}
@@ -85,9 +84,8 @@ public class PowerStationController : MonoBehaviour
 					itsPolePosition = -10f;
 					itsPhase = 0;
 				}
-				float num = itsPolePosition;
 				Vector3 localPosition = itsPoleTransform.localPosition;
-				localPosition.y = num;
+				localPosition.y = itsPolePosition;
 				itsPoleTransform.localPosition = localPosition;
 				break;
 			}

@@ -41,9 +41,8 @@ public class PowerStationSwButtonController : MonoBehaviour
 					itsButtonPosY = 0f;
 					itsPhase = 2;
 				}
-				float num = itsButtonPosY;
 				Vector3 localPosition = itsTransform.localPosition;
-				localPosition.y = num;
+				localPosition.y = itsButtonPosY;
 				itsTransform.localPosition = localPosition;
 				break;
 			}
@@ -56,9 +55,8 @@ public class PowerStationSwButtonController : MonoBehaviour
 					itsPhase = 7;
 					itsOwner.ButtonTrigger(itsRemainTime);
 				}
-				float num = itsButtonPosY;
 				Vector3 localPosition = itsTransform.localPosition;
-				localPosition.y = num;
+				localPosition.y = itsButtonPosY;
 				itsTransform.localPosition = localPosition;
 				break;
 			}
@@ -71,9 +69,8 @@ public class PowerStationSwButtonController : MonoBehaviour
 					itsPhase = 7;
 					itsOwner.ButtonTrigger(itsRemainTime);
 				}
-				float num = itsButtonPosY;
 				Vector3 localPosition = itsTransform.localPosition;
-				localPosition.y = num;
+				localPosition.y = itsButtonPosY;
 				itsTransform.localPosition = localPosition;
 				break;
 			}
@@ -85,9 +82,8 @@ public class PowerStationSwButtonController : MonoBehaviour
 					itsButtonPosY = 0f;
 					itsPhase = 5;
 				}
-				float num = itsButtonPosY;
 				Vector3 localPosition = itsTransform.localPosition;
-				localPosition.y = num;
+				localPosition.y = itsButtonPosY;
 				itsTransform.localPosition = localPosition;
 				break;
 			}

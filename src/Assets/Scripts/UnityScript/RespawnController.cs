@@ -278,9 +278,8 @@ public class RespawnController : MonoBehaviour
 		Transform transform = null;
 		transform = ((Component)itsPlayerCollider).transform;
 		transform.position = itsRespawnPoint;
-		float num = itsPlayerAngle;
 		Vector3 eulerAngles = transform.eulerAngles;
-		eulerAngles.y = num;
+		eulerAngles.y = itsPlayerAngle;
 		transform.eulerAngles = eulerAngles;
 	}
 

@@ -51,17 +51,15 @@ public class GateB2SwController2 : MonoBehaviour{
 				itsDirection	= 0;
 				itsPositionZ	= 0.0f;
 				itsEulerZ		= 0.0f;
-				float theEulerAngleZ	= itsEulerZ;
 				Vector3 theEulerAngleRef	= itsTransform.localEulerAngles;
-				theEulerAngleRef.z	= theEulerAngleZ;
+				theEulerAngleRef.z	= itsEulerZ;
 				itsTransform.localEulerAngles	= theEulerAngleRef;
 				itsPhase		= 0;
 				itsHost.CheckStatus();
 				itsBusyFlag		= false;
 			}
-			float thePositionZ	= itsPositionZ;
 			Vector3 theTransformPosition	= itsTransform.localPosition;
-			theTransformPosition.z	= thePositionZ;
+			theTransformPosition.z	= itsPositionZ;
 			itsTransform.localPosition	= theTransformPosition;
 			break;
 		case 2:
@@ -74,15 +72,13 @@ public class GateB2SwController2 : MonoBehaviour{
 				itsDirection	= 1;
 				itsPositionZ	= -0.04f;
 				itsEulerZ		= 0.0f;
-				float theResetEulerZ	= itsEulerZ;
 				Vector3 theTransformEulerAngles	= itsTransform.localEulerAngles;
-				theTransformEulerAngles.z	= theResetEulerZ;
+				theTransformEulerAngles.z	= itsEulerZ;
 				itsTransform.localEulerAngles	= theTransformEulerAngles;
 				itsPhase		= 13;
 			}
-			float theTransformPositionZ	= itsPositionZ;
 			Vector3 theTransformPositionNData	= itsTransform.localPosition;
-			theTransformPositionNData.z	= theTransformPositionZ;
+			theTransformPositionNData.z	= itsPositionZ;
 			itsTransform.localPosition	= theTransformPositionNData;
 			break;
 		case 3:
@@ -97,9 +93,8 @@ public class GateB2SwController2 : MonoBehaviour{
 				} else itsPhase	= itsDirection*10+3;
 			}
 
-			float theTransformEulerAngleZ	= itsEulerZ;
 			Vector3 theTransformEulerAngleRef	= itsTransform.localEulerAngles;
-			theTransformEulerAngleRef.z	= theTransformEulerAngleZ;
+			theTransformEulerAngleRef.z	= itsEulerZ;
 			itsTransform.localEulerAngles	= theTransformEulerAngleRef;
 			break;
 		case 4:
@@ -114,9 +109,8 @@ public class GateB2SwController2 : MonoBehaviour{
 				} else itsPhase	= itsDirection*10+4;
 			}
 
-			float theTurnEulerZ	= itsEulerZ;
 			Vector3 theTurnEulerAngles	= itsTransform.localEulerAngles;
-			theTurnEulerAngles.z	= theTurnEulerZ;
+			theTurnEulerAngles.z	= itsEulerZ;
 			itsTransform.localEulerAngles	= theTurnEulerAngles;
 			break;
 		}
@@ -278,14 +272,12 @@ public class GateB2SwController2 : MonoBehaviour{
 			}
 		}
 
-		float theTransformPositionZ	= itsPositionZ;
 		Vector3 theTransformPositionRef	= itsTransform.localPosition;
-		theTransformPositionRef.z	= theTransformPositionZ;
+		theTransformPositionRef.z	= itsPositionZ;
 		itsTransform.localPosition	= theTransformPositionRef;
 
-		float theTransformEulerZ	= itsEulerZ;
 		Vector3 theTransformEulerRef	= itsTransform.localEulerAngles;
-		theTransformEulerRef.z	= theTransformEulerZ;
+		theTransformEulerRef.z	= itsEulerZ;
 		itsTransform.localEulerAngles	= theTransformEulerRef;
 		itsBusyFlag	= false;
 	}

@@ -47,9 +47,8 @@ public class GateC2Controller : MonoBehaviour{
 				itsDoorPositionY	= -1.99f;
 				itsPhase	= 2;
 			}
-			float theTransformPositionY	= itsDoorPositionY;
 			Vector3 theTransformLocalPosition	= itsDoorTransform.localPosition;
-			theTransformLocalPosition.y	= theTransformPositionY;
+			theTransformLocalPosition.y	= itsDoorPositionY;
 			itsDoorTransform.localPosition	= theTransformLocalPosition;
 
 			yield return null;
@@ -70,9 +69,8 @@ public class GateC2Controller : MonoBehaviour{
 				itsDoorPositionY	= 0.0f;
 				itsPhase	= 4;
 			}
-			float	theTransformPositionYRef	= itsDoorPositionY;
 			Vector3	theTransformLocalPositionRef	= itsDoorTransform.localPosition;
-			theTransformLocalPositionRef.y	= theTransformPositionYRef;
+			theTransformLocalPositionRef.y	= itsDoorPositionY;
 			itsDoorTransform.localPosition	= theTransformLocalPositionRef;
 
 			yield return null;
@@ -90,9 +88,8 @@ public class GateC2Controller : MonoBehaviour{
 				this.GetComponent<Collider>().enabled	= true;
 
 				if( (itsPlayerTransform.position-itsTransform.position).magnitude < 5.0f ){
-					float theTransformPositionY	= itsPlayerTransform.position.y + 0.001f;
 					Vector3 thePlayerPosition	= itsPlayerTransform.position;
-					thePlayerPosition.y	= theTransformPositionY;
+					thePlayerPosition.y	= itsPlayerTransform.position.y + 0.001f;
 					itsPlayerTransform.position = thePlayerPosition;
 				}
 			}
