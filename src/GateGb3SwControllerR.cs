@@ -50,9 +50,9 @@ public class GateGb3SwControllerR : MonoBehaviour{
 		itsPhase=1;
 
 		itsNextPosition=(itsRingPosition+theValue)%itsRingStep;
-		itsRingSpeed=Vector3.up*(float)(360/itsRingStep)*(float)theValue;
+		itsRingSpeed=Vector3.up*(360/itsRingStep)*theValue;
 			
-		yield return new WaitForSeconds((float)(1));
+		yield return new WaitForSeconds(1);
 			
 		if(0<itsPhase){
 			SetRingPosition();

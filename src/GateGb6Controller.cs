@@ -85,11 +85,11 @@ public class GateGb6Controller : MonoBehaviour{
 		itsDoorL.GetComponent<Renderer>().enabled=false;
 
 		// ゲートの位置でしばらく待機
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 		
 		// プレイヤーが離れるまで待機
 		while(true){
-			if((theTarget.position-itsTransform.position).magnitude>=(float)5){
+			if((theTarget.position-itsTransform.position).magnitude>=5){
 				break;
 				}
 			yield return new WaitForSeconds(0.2f);

@@ -57,8 +57,6 @@ public class GateGb6SwButtonController : MonoBehaviour{
 	// 投下スイッチON一連の処理
 	IEnumerator SwitchOnSequence(){
 		
-		GateGb6Controller theGateController=null;
-		
 		while(true){
 			itsButtonPosition=itsButtonPosition-0.8f*Time.deltaTime;
 			if(itsButtonPosition<-0.07f){
@@ -75,8 +73,7 @@ public class GateGb6SwButtonController : MonoBehaviour{
 		itsButtonPosition=-0.068f;
 		itsTransform.localPosition=new Vector3(itsTransform.localPosition.x,itsButtonPosition,itsTransform.localPosition.z);
 
-		foreach(Component i in itsGateControllers){
-			theGateController=(GateGb6Controller)i;
+		foreach(GateGb6Controller theGateController in itsGateControllers){
 			theGateController.DoorUnlock();
 			}
 
@@ -90,8 +87,6 @@ public class GateGb6SwButtonController : MonoBehaviour{
 	// 投下スイッチOFF一連の処理
 	IEnumerator SwitchOffSequence(){
 		
-		GateGb6Controller theGateController=null;
-		
 		// スイッチが跳ね返る
 		while(true){
 			itsButtonPosition=itsButtonPosition+1.2f*Time.deltaTime;
@@ -104,8 +99,7 @@ public class GateGb6SwButtonController : MonoBehaviour{
 		itsButtonPosition=0;
 		itsTransform.localPosition=new Vector3(itsTransform.localPosition.x,itsButtonPosition,itsTransform.localPosition.z);
 
-		foreach(Component i in itsGateControllers){
-			theGateController=(GateGb6Controller)i;
+		foreach(GateGb6Controller theGateController in itsGateControllers){
 			theGateController.DoorLock();
 			}
 
@@ -118,8 +112,6 @@ public class GateGb6SwButtonController : MonoBehaviour{
 
 	// シーン再開
 	public void RevertFieldStatus(){
-
-		GateGb6Controller theGateController=null;
 
 		// シーンステータスを読み出し、ドアとスイッチを前回の状況に戻す
 		if(itsFieldStatusManager){
@@ -139,14 +131,12 @@ public class GateGb6SwButtonController : MonoBehaviour{
 
 		itsTransform.localPosition=new Vector3(itsTransform.localPosition.x,itsButtonPosition,itsTransform.localPosition.z);
 		if(itsPhase==0){
-			foreach(Component i in itsGateControllers){
-				theGateController=(GateGb6Controller)i;
+			foreach(GateGb6Controller theGateController in itsGateControllers){
 				theGateController.DoorLock();
 				}
 			}
 		else{
-			foreach(Component i in itsGateControllers){
-				theGateController=(GateGb6Controller)i;
+			foreach(GateGb6Controller theGateController in itsGateControllers){
 				theGateController.DoorUnlock();
 				}
 			}

@@ -134,7 +134,7 @@ public class Bridge1SwController : MonoBehaviour
 
     public virtual void RevertFieldStatus()
     {
-        if ((bool)itsFieldStatusManager)
+        if (itsFieldStatusManager)
             if (itsFieldStatusManager.GetData(0) == 4)
             {
                 itsPhase = 4;

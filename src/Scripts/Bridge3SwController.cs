@@ -132,7 +132,7 @@ public class Bridge3SwController : MonoBehaviour
 
     public virtual void RevertFieldStatus()
     {
-        if ((bool)itsFieldStatusManager)
+        if (itsFieldStatusManager)
             if (itsFieldStatusManager.GetData(0) == 4)
             {
                 itsPhase = 4;

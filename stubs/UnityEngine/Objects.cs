@@ -1,6 +1,5 @@
 // Stand-in for Unity's object model (not the engine): objects, game objects, components, behaviours and transforms,
 // only as far as the game's scripts and the example host call them. The frame loop that drives them is in Engine.cs.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,13 +21,7 @@ namespace UnityEngine {
 		// The scripts instantiate game objects only.
 		public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Clone(original as GameObject, parent) as T;
-		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
-		public static Object[] FindObjectsOfType(Type type) {
-			var found = Engine.LiveComponents().Where(type.IsInstanceOfType).ToArray();
-			var result = Array.CreateInstance(type, found.Length);
-			Array.Copy(found, result, found.Length);
-			return (Object[])result;
-		}
+		public static T[] FindObjectsOfType<T>() where T : Object => Engine.LiveComponents().OfType<T>().ToArray();
 	}
 
 	public class GameObject : Object {
@@ -51,8 +44,7 @@ namespace UnityEngine {
 			return c;
 		}
 
-		public T GetComponent<T>() where T : class => GetComponent(typeof(T)) as T;
-		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+		public T GetComponent<T>() where T : class => components.FirstOrDefault(c => c is T && !c.destroyed) as T;
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -75,12 +67,8 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
-		// The converted scripts reach the transform's parent and root through a Component-typed reference.
-		public Transform parent => transform.parent;
-		public Transform root => transform.root;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 	}
 
 	public class Behaviour : Component {
@@ -115,7 +103,7 @@ namespace UnityEngine {
 		Vector3 itsEulerHint;
 		Quaternion itsHintRotation;
 
-		public new Transform parent {
+		public Transform parent {
 			get => itsParent;
 			set {
 				var p = position; var r = rotation;
@@ -125,7 +113,7 @@ namespace UnityEngine {
 				position = p; rotation = r;
 			}
 		}
-		public new Transform root => itsParent == null ? this : itsParent.root;
+		public Transform root => itsParent == null ? this : itsParent.root;
 		public Transform Find(string name) => children.FirstOrDefault(c => c.name == name && !c.destroyed);
 		internal IEnumerable<Transform> SelfAndDescendants() => new[] { this }.Concat(children.SelectMany(c => c.SelfAndDescendants()));
 

@@ -15,7 +15,7 @@ public class PlayerMessageManager : MonoBehaviour
 	private Matrix4x4 itsGuiMatrix;
 	public virtual void Awake()
 	{
-		if (!(bool)itsInstance)
+		if (!itsInstance)
 			itsInstance = this;
 	}
 	public virtual void Start()

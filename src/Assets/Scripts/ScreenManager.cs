@@ -23,7 +23,7 @@ public class ScreenManager : MonoBehaviour {
 	public virtual void Awake() {
 		ScreenManager r = this;
 		itsCamera = GetComponent<Camera>();
-		itsStandardSize = new Vector2((float)itsStandardWidth, (float)itsStandardHeight);
+		itsStandardSize = new Vector2(itsStandardWidth, itsStandardHeight);
 		itsStandardAspect = 90.0f * itsStandardWidth / itsStandardHeight;
 		itsCurrentWidth = itsStandardWidth;
 		itsCurrentHeight = itsStandardHeight;
@@ -32,7 +32,6 @@ public class ScreenManager : MonoBehaviour {
 
 	public virtual IEnumerator Start() {
 		ScreenManagerCamera[] theScreenManagerCameras = null;
-		ScreenManagerCamera theScreenManagerCamera = null;
 		ScreenManagerGui[] theScreenManagerGuis = null;
 		for (;;) {
 			if (itsCurrentWidth != Screen.width || itsCurrentHeight != Screen.height) {
@@ -41,8 +40,7 @@ public class ScreenManager : MonoBehaviour {
 				SetupAspect();
 				theScreenManagerCameras = Object.FindObjectsOfType<ScreenManagerCamera>();
 				if (theScreenManagerCameras != null) {
-					foreach (object @as in theScreenManagerCameras) {
-						theScreenManagerCamera = (ScreenManagerCamera)@as;
+					foreach (ScreenManagerCamera theScreenManagerCamera in theScreenManagerCameras) {
 						theScreenManagerCamera.ChangeAspect(itsAspectScale);
 					}
 				}
@@ -60,7 +58,7 @@ public class ScreenManager : MonoBehaviour {
 		
 		itsCurrentAspect = 90.0f * itsCurrentWidth / itsCurrentHeight;
 		itsAspectScale = itsCurrentAspect / itsStandardAspect;
-		itsCurrentSize = new Vector2((float)itsCurrentWidth, (float)itsCurrentHeight);
+		itsCurrentSize = new Vector2(itsCurrentWidth, itsCurrentHeight);
 		if (itsAspectScale == 1) {
 			// 標準アスペクトの場合：自動スケールにてゲームを描く
 			if (itsCamera) itsCamera.enabled = false;

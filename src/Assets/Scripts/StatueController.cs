@@ -11,9 +11,9 @@ public class StatueController : MonoBehaviour {
     private int  itsPhase;				// ステートマシンの状態
 
     public virtual void  Awake () {
-        itsEyeController = GetComponent(typeof(StatueEyeController)) as StatueEyeController;// GetComponent目の部分
-        itsArmRtController = GetComponent(typeof(StatueArmRtController)) as StatueArmRtController;// GetComponet右腕
-        itsArmLtController = GetComponent(typeof(StatueArmLtController)) as StatueArmLtController;// GetComponet左腕
+        itsEyeController = GetComponent<StatueEyeController>();// GetComponent目の部分
+        itsArmRtController = GetComponent<StatueArmRtController>();// GetComponet右腕
+        itsArmLtController = GetComponent<StatueArmLtController>();// GetComponet左腕
         itsPhase = 0;					// ステートマシンの状態初期化
     }
 

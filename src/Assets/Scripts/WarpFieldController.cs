@@ -21,7 +21,7 @@ public class WarpFieldController : MonoBehaviour
 	private int itsPhase;
 	public virtual System.Collections.IEnumerator Start()
 	{
-		if (!(bool)itsEnvironmentRoot)
+		if (!itsEnvironmentRoot)
 			itsEnvironmentRoot = transform.root.gameObject;
 		itsTransform = transform;
 		itsRendererC = itsTransform.Find("WarpFieldC").GetComponent<Renderer>();

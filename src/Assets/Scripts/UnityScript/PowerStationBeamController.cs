@@ -22,20 +22,19 @@ public class PowerStationBeamController : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		Transform transform = null;
-		Vector3[] positions = null;
-		int num = default(int);
-		transform = this.transform;
+		Transform theTransform = transform;
+		Vector3[] positions;
+		int i;
 		itsTerminalProbe = itsTerminal.GetComponent<PowerStationTerminalProbe>();
 		itsTerminalProbe.SetOwner(this);
 		positions = new Vector3[itsBeamPoints.Length + 2];
-		positions[0] = transform.position + Vector3.up * 0.05f;
-		for (num = 0; num < itsBeamPoints.Length; num++)
+		positions[0] = theTransform.position + Vector3.up * 0.05f;
+		for (i = 0; i < itsBeamPoints.Length; i++)
 		{
-			positions[num + 1] = itsBeamPoints[num].position;
+			positions[i + 1] = itsBeamPoints[i].position;
 		}
 		positions[positions.Length - 1] = itsTerminal.position;
-		itsRenderer = transform.Find("PowerStationBeam").GetComponent<LineRenderer>();
+		itsRenderer = theTransform.Find("PowerStationBeam").GetComponent<LineRenderer>();
 		itsRenderer.positionCount = positions.Length;
 		itsRenderer.SetPositions(positions);
 		isActive = false;

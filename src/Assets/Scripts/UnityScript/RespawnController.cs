@@ -83,12 +83,12 @@ public class RespawnController : MonoBehaviour
 		if (!itsPlayerController)
 		{
 			itsPlayerTransform = GameObject.FindWithTag("Player").transform;
-			itsPlayerCollider = ((Component)itsPlayerTransform).GetComponent<Collider>();
-			itsPlayerController = ((Component)itsPlayerTransform).GetComponent<GamePlayerController>();
+			itsPlayerCollider = itsPlayerTransform.GetComponent<Collider>();
+			itsPlayerController = itsPlayerTransform.GetComponent<GamePlayerController>();
 		}
 		if (!itsEnvironmentRoot)
 		{
-			itsEnvironmentRoot = ((Component)((Component)transform).root).gameObject;
+			itsEnvironmentRoot = transform.root.gameObject;
 		}
 		if (!itsOccurrenceTable[itsOccurrenceId])
 		{
@@ -119,8 +119,8 @@ public class RespawnController : MonoBehaviour
 				print("Respawn : Duplicate occurrence ID = " + itsOccurrenceId);
 			}
 		}
-		itsAudio = ((Component)this).GetComponent<AudioSource>();
-		itsRespawnPoint = ((Component)this).transform.position + Vector3.up * (itsHeight + 0.85f);
+		itsAudio = GetComponent<AudioSource>();
+		itsRespawnPoint = transform.position + Vector3.up * (itsHeight + 0.85f);
 		isRecordingEnable = true;
 	}
 
@@ -141,7 +141,7 @@ public class RespawnController : MonoBehaviour
 				itsCounterTable[0] = itsCounterTable[0] + 1;
 				UserPrefsManager.SetIntTable(itsPrefsKey, itsCounterTable);
 				itsCurrentOccurrenceId = itsOccurrenceId;
-				itsPlayerAngle = ((Component)itsPlayerCollider).transform.eulerAngles.y;
+				itsPlayerAngle = itsPlayerCollider.transform.eulerAngles.y;
 				itsStatusTable[0] = itsCurrentOccurrenceId;
 				itsStatusTable[1] = Mathf.RoundToInt(itsPlayerAngle);
 				UserPrefsManager.SetIntTable("B000000", itsStatusTable);
@@ -161,17 +161,14 @@ public class RespawnController : MonoBehaviour
 
 	private void RecordFieldStatus()
 	{
-		FieldStatusManager[] array = null;
-		FieldStatusManager fieldStatusManager = null;
-		array = (FieldStatusManager[])(object)UnityEngine.Object.FindObjectsOfType(typeof(FieldStatusManager));
-		if (array == null)
+		FieldStatusManager[] theManagers = FindObjectsOfType<FieldStatusManager>();
+		if (theManagers == null)
 		{
 			return;
 		}
-		foreach (FieldStatusManager item in array)
+		foreach (FieldStatusManager theManager in theManagers)
 		{
-			fieldStatusManager = item;
-			fieldStatusManager.RecordStatus();
+			theManager.RecordStatus();
 		}
 	}
 
@@ -207,7 +204,7 @@ public class RespawnController : MonoBehaviour
 		if (0 < itsCurrentOccurrenceId)
 		{
 			RevertFieldStatus(theInitializeFlag: false);
-			if ((bool)itsOccurrenceTable[itsCurrentOccurrenceId])
+			if (itsOccurrenceTable[itsCurrentOccurrenceId])
 			{
 				itsOccurrenceTable[itsCurrentOccurrenceId].RespawnPlayer();
 			}
@@ -249,7 +246,7 @@ public class RespawnController : MonoBehaviour
 
 	private IEnumerator TeleportSequence(int theDestination)
 	{
-		if (0 < itsCurrentOccurrenceId && (bool)itsOccurrenceTable[itsCurrentOccurrenceId])
+		if (0 < itsCurrentOccurrenceId && itsOccurrenceTable[itsCurrentOccurrenceId])
 		{
 			isRecordingEnable = false;
 			itsPlayerController.HoldMove(true);
@@ -257,7 +254,7 @@ public class RespawnController : MonoBehaviour
 			itsEnvironmentRoot.BroadcastMessage("FieldDeadend");
 			yield return new WaitForSeconds(0.4f);
 			itsCurrentOccurrenceId = theDestination;
-			itsPlayerAngle = ((Component)itsPlayerCollider).transform.eulerAngles.y;
+			itsPlayerAngle = itsPlayerCollider.transform.eulerAngles.y;
 			itsStatusTable[0] = itsCurrentOccurrenceId;
 			itsStatusTable[1] = Mathf.RoundToInt(itsPlayerAngle);
 			UserPrefsManager.SetIntTable("B000000", itsStatusTable);
@@ -275,42 +272,35 @@ public class RespawnController : MonoBehaviour
 
 	public virtual void RespawnPlayer()
 	{
-		Transform transform = null;
-		transform = ((Component)itsPlayerCollider).transform;
-		transform.position = itsRespawnPoint;
-		Vector3 eulerAngles = transform.eulerAngles;
+		Transform thePlayerTransform = itsPlayerCollider.transform;
+		thePlayerTransform.position = itsRespawnPoint;
+		Vector3 eulerAngles = thePlayerTransform.eulerAngles;
 		eulerAngles.y = itsPlayerAngle;
-		transform.eulerAngles = eulerAngles;
+		thePlayerTransform.eulerAngles = eulerAngles;
 	}
 
 	private void RevertFieldStatus(bool theInitializeFlag)
 	{
-		FieldStatusManager[] array = null;
-		FieldStatusManager fieldStatusManager = null;
-		array = (FieldStatusManager[])(object)UnityEngine.Object.FindObjectsOfType(typeof(FieldStatusManager));
-		if (array == null)
+		FieldStatusManager[] theManagers = FindObjectsOfType<FieldStatusManager>();
+		if (theManagers == null)
 		{
 			return;
 		}
-		foreach (FieldStatusManager item in array)
+		foreach (FieldStatusManager theManager in theManagers)
 		{
-			fieldStatusManager = item;
-			fieldStatusManager.RevertStatus(theInitializeFlag);
+			theManager.RevertStatus(theInitializeFlag);
 		}
 	}
 
 	public static int GetNextOccurrence()
 	{
-		int result = default(int);
-		int one = default(int);
-		result = 0;
+		int result = 0;
 		if (0 < itsCurrentOccurrenceId && 1 < itsOccurrenceTable.Length)
 		{
-			one = itsCurrentOccurrenceId;
 			for (int i = 1; i < itsOccurrenceTable.Length; i++)
 			{
-				int num = (one + i) % itsOccurrenceTable.Length;
-				if (0 < num && (bool)itsOccurrenceTable[num] && 0 < itsOccurrenceTable[num].GetOccurrenceStatus())
+				int num = (itsCurrentOccurrenceId + i) % itsOccurrenceTable.Length;
+				if (0 < num && itsOccurrenceTable[num] && 0 < itsOccurrenceTable[num].GetOccurrenceStatus())
 				{
 					result = num;
 					break;

@@ -12,14 +12,14 @@ public class RespawnTrigger : MonoBehaviour
 	public virtual IEnumerator Start()
 	{
 		isActive = false;
-		itsHost = ((Component)((Component)transform).parent).GetComponent<RespawnController>();
-		yield return new WaitForSeconds(800f / 1000f);
+		itsHost = transform.parent.GetComponent<RespawnController>();
+		yield return new WaitForSeconds(0.8f);
 		isActive = true;
 	}
 
 	public virtual void OnTriggerEnter(Collider theTarget)
 	{
-		if (isActive && ((Component)theTarget).tag == "Player")
+		if (isActive && theTarget.tag == "Player")
 		{
 			itsHost.PlayerIn(theTarget);
 		}

@@ -13,27 +13,27 @@ public class ShrineLightController : MonoBehaviour
 	{
 		itsTransform = transform;
 		itsLight = GetComponent<Light>();
-		((Behaviour)itsLight).enabled = false;
+		itsLight.enabled = false;
 		while (true)
 		{
 			yield return new WaitForSeconds(2f);
 			if (12 <= (CameraViewController.itsViewPoint - itsTransform.position).magnitude)
 			{
-				if (((Behaviour)itsLight).enabled)
+				if (itsLight.enabled)
 				{
-					((Behaviour)itsLight).enabled = false;
+					itsLight.enabled = false;
 				}
 			}
-			else if (!((Behaviour)itsLight).enabled)
+			else if (!itsLight.enabled)
 			{
-				((Behaviour)itsLight).enabled = true;
+				itsLight.enabled = true;
 			}
 		}
 	}
 
 	public virtual void PlayerMoved()
 	{
-		((Behaviour)itsLight).enabled = false;
+		itsLight.enabled = false;
 	}
 
 	public virtual void Main()

@@ -53,7 +53,7 @@ public class CameraViewController : MonoBehaviour{
 		CameraViewController.itsController = this;
 		this.itsTransform = this.transform;
 		CameraViewController.itsRootTransform = this.itsTransform.root;
-		this.itsCamera = (Camera)this.GetComponent(typeof(Camera));
+		this.itsCamera = this.GetComponent<Camera>();
 		this.itsAltitudeOffset = this.itsTransform.localPosition.y + 0.83f;
 		this.itsWaterStatus = 0f;
 		this.itsWaterMode = 0;
@@ -78,11 +78,11 @@ public class CameraViewController : MonoBehaviour{
 	
 	public virtual void Start (){
 		this.itsWaterMaskPlane = this.itsTransform.Find("WaterMaskPlane");
-		this.itsWaterMaskRenderer = (Renderer)this.itsWaterMaskPlane.GetComponent(typeof(Renderer));
-		this.itsViewMaskRenderer = (Renderer)this.itsTransform.Find("ViewMaskPlane").GetComponent(typeof(Renderer));
+		this.itsWaterMaskRenderer = this.itsWaterMaskPlane.GetComponent<Renderer>();
+		this.itsViewMaskRenderer = this.itsTransform.Find("ViewMaskPlane").GetComponent<Renderer>();
 		this.itsViewMaskRenderer.enabled = true;
-		this.itsWaterRendererN = (Renderer)this.itsWaterPlane.Find("WaterProDaytimeN").GetComponent(typeof(Renderer));
-		this.itsWaterRendererR = (Renderer)this.itsWaterPlane.Find("WaterProDaytimeR").GetComponent(typeof(Renderer));
+		this.itsWaterRendererN = this.itsWaterPlane.Find("WaterProDaytimeN").GetComponent<Renderer>();
+		this.itsWaterRendererR = this.itsWaterPlane.Find("WaterProDaytimeR").GetComponent<Renderer>();
 		this.itsAltitude = this.itsTransform.position.y;
 		this.itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
 		this.itsGuiMatrix4 = ScreenManager.GetGuiMatrix(Vector2.zero, 0.25f, 0);

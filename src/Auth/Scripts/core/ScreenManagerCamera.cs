@@ -10,7 +10,7 @@ public class ScreenManagerCamera : MonoBehaviour{
 	
 	
 	public virtual void Awake (){
-		this.itsCamera = (Camera)this.GetComponent(typeof(Camera));
+		this.itsCamera = this.GetComponent<Camera>();
 		this.itsCameraRect = this.itsCamera.rect;
 		this.itsBaseRect = this.itsCameraRect;
 	}

@@ -5,7 +5,7 @@ public class DamageFieldTrigger : MonoBehaviour{
 	
 	public virtual void OnTriggerStay (Collider theTarget){
 		if (theTarget.tag == "Player") {
-			((GamePlayerController)theTarget.GetComponent(typeof(GamePlayerController))).AddDamage();
+			theTarget.GetComponent<GamePlayerController>().AddDamage();
 		}
 	}
 	

@@ -90,14 +90,12 @@ public class GateB2SwController1 : MonoBehaviour{
 
 	public bool TestBusy (){
 		bool	isBusy;
-		GateB2SwController2	theSwitch	= null;
 
 		if( itsGatePhase == 1 || itsGatePhase == 3 ){
 			isBusy	= true;
 		} else {
 			isBusy	= false;
-			foreach( GateB2SwController2 theSwitchRaw in itsElements ){
-				theSwitch	= theSwitchRaw;
+			foreach( GateB2SwController2 theSwitch in itsElements ){
 				if( theSwitch.RefBusy() ){
 					isBusy	= true;
 					break;
@@ -110,11 +108,9 @@ public class GateB2SwController1 : MonoBehaviour{
 
 	public void CheckStatus (){
 		bool	isNotDone;
-		GateB2SwController2	theSwitch;
 		if( itsGatePhase != 2 ){
 			isNotDone	= true;
-			foreach( GateB2SwController2 theSwitchRaw in itsElements ){
-				theSwitch	= theSwitchRaw;
+			foreach( GateB2SwController2 theSwitch in itsElements ){
 				if( 0 < theSwitch.RefDirection() ) isNotDone	= false;
 			}
 			if( isNotDone ){

@@ -128,13 +128,10 @@ public class GateB2SwController2 : MonoBehaviour{
 						itsTarget	= 0;
 						itsBusyFlag	= true;
 						
-						GateB2SwController2 theSwitch	= null;
-						foreach( GateB2SwController2 theSwitchRaw in itsNeighborR ){
-							theSwitch	= theSwitchRaw;
+						foreach( GateB2SwController2 theSwitch in itsNeighborR ){
 							if( theSwitch )	theSwitch.TurnRight();
 						}
-						foreach( GateB2SwController2 theSwitchRawL in itsNeighborL ){
-							theSwitch	= theSwitchRawL;
+						foreach( GateB2SwController2 theSwitch in itsNeighborL ){
 							if( theSwitch )	theSwitch.TurnLeft();
 						}
 						break;
