@@ -116,8 +116,7 @@ public class Bridge1SwController : MonoBehaviour
 
     public virtual void OnMouseDown()
     {
-        var thePosition = new Vector3();
-        thePosition = itsHeadTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
+        var thePosition = itsHeadTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
         if (!(thePosition.magnitude >= 2f) && !(135 >= Vector3.Angle(thePosition, Vector3.forward)))
         {
             switch (itsPhase)

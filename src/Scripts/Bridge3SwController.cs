@@ -114,8 +114,7 @@ public class Bridge3SwController : MonoBehaviour
 
     public virtual void OnMouseDown()
     {
-        var thePosition = new Vector3();
-        thePosition = itsShaftTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
+        var thePosition = itsShaftTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
         if (!(thePosition.magnitude >= 2f) && !(135 >= Vector3.Angle(thePosition, Vector3.forward)))
         {
             switch (itsPhase)

@@ -127,18 +127,17 @@ public class EntranceHallManager : MonoBehaviour {
 	}
 
 	public virtual void OnGUI() {
-		EntranceHallManager z = this;
-		int r = 0, x = 0;
+		int r = 0, theChosenEntry = 0;
 		GUI.matrix = itsGuiMatrix;
 		GUI.Label(new Rect(650, 140, 160, 20), itsVersionText, itsVersionStyle);
 		if (itsPhase == 1) {
-			x = 0;
+			theChosenEntry = 0;
 			for (r = 9; 0 < r; r--) {
-				if (GUI.Button(new Rect(224, r * 35 + 160, 512, 32), itsEntryName[r], itsPlayerButtonStyle)) x = r;
+				if (GUI.Button(new Rect(224, r * 35 + 160, 512, 32), itsEntryName[r], itsPlayerButtonStyle)) theChosenEntry = r;
 			}
-			if (0 < x) {
-				if (x != itsCurrentEntry) {
-					itsCurrentEntry = x;
+			if (0 < theChosenEntry) {
+				if (theChosenEntry != itsCurrentEntry) {
+					itsCurrentEntry = theChosenEntry;
 					itsUserPrefsManager.SetCurrentEntry(itsCurrentEntry);
 				}
 				if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift)) {
@@ -150,7 +149,7 @@ public class EntranceHallManager : MonoBehaviour {
 			}
 			if (GUI.Button(new Rect(844, 550, 96, 32), "説明", itsButtonStyle)) {
 				itsPhase = 5;
-				z.GetHelpString();
+				GetHelpString();
 			}
 			if (GUI.Button(new Rect(20, 550, 96, 32), "終了", itsButtonStyle)) itsPhase = 8;
 			GUI.Label(new Rect(230, 520, 500, 20), "プレイヤーを選んでください。", itsMessageStyle);
@@ -212,11 +211,11 @@ public class EntranceHallManager : MonoBehaviour {
 			if (0 < itsHelpPage) {
 				if (GUI.Button(new Rect(252, 550, 96, 32), "先頭", itsButtonStyle)) {
 					itsHelpPage = 0;
-					z.GetHelpString();
+					GetHelpString();
 				}
 				if (GUI.Button(new Rect(372, 550, 96, 32), "前", itsButtonStyle)) {
 					itsHelpPage--;
-					z.GetHelpString();
+					GetHelpString();
 				}
 			} else {
 				GUI.DrawTexture(new Rect(252, 550, 96, 32), itsBlankButtonPicture);
@@ -225,11 +224,11 @@ public class EntranceHallManager : MonoBehaviour {
 			if (itsHelpPage < itsHelpTexts.Length - 1) {
 				if (GUI.Button(new Rect(492, 550, 96, 32), "次", itsButtonStyle)) {
 					itsHelpPage++;
-					z.GetHelpString();
+					GetHelpString();
 				}
 				if (GUI.Button(new Rect(612, 550, 96, 32), "最後", itsButtonStyle)) {
 					itsHelpPage = itsHelpTexts.Length - 1;
-					z.GetHelpString();
+					GetHelpString();
 				}
 			} else {
 				GUI.DrawTexture(new Rect(492, 550, 96, 32), itsBlankButtonPicture);

@@ -121,7 +121,6 @@ public class ReefBelvedereSwController : MonoBehaviour
 	public void OnMouseDown()
 	{
 		Vector3 theLocalPosition;
-		theLocalPosition = new Vector3();
 		theLocalPosition = itsShaftTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
 		if (theLocalPosition.magnitude < 1.4f) {
 			switch (itsPhase) {

@@ -21,13 +21,12 @@ public class ScreenManager : MonoBehaviour {
 	private float itsStandardAspect;
 
 	public virtual void Awake() {
-		ScreenManager r = this;
 		itsCamera = GetComponent<Camera>();
 		itsStandardSize = new Vector2(itsStandardWidth, itsStandardHeight);
 		itsStandardAspect = 90.0f * itsStandardWidth / itsStandardHeight;
 		itsCurrentWidth = itsStandardWidth;
 		itsCurrentHeight = itsStandardHeight;
-		r.SetupAspect();
+		SetupAspect();
 	}
 
 	public virtual IEnumerator Start() {
@@ -46,7 +45,7 @@ public class ScreenManager : MonoBehaviour {
 				}
 				theScreenManagerGuis = Object.FindObjectsOfType<ScreenManagerGui>();
 				if (theScreenManagerGuis != null) {
-					for (int i = 0, x = theScreenManagerGuis.Length; i < x; i++) theScreenManagerGuis[i].ChangeMatrix(GetGuiMatrix(Vector2.zero, 1, 0));
+					for (int i = 0; i < theScreenManagerGuis.Length; i++) theScreenManagerGuis[i].ChangeMatrix(GetGuiMatrix(Vector2.zero, 1, 0));
 				}
 			}
 			yield return new WaitForSeconds(0.1f);
@@ -54,7 +53,7 @@ public class ScreenManager : MonoBehaviour {
 	}
 
 	private void SetupAspect() {
-		float r = 0;
+		float theViewRatio;
 		
 		itsCurrentAspect = 90.0f * itsCurrentWidth / itsCurrentHeight;
 		itsAspectScale = itsCurrentAspect / itsStandardAspect;
@@ -71,15 +70,15 @@ public class ScreenManager : MonoBehaviour {
 			if (1 < itsAspectScale) {
 				// 標準アスペクトより横長の場合：縦横比を合わせてゲームを描く
 				itsGuiScale = 1.0f * itsCurrentHeight / itsStandardHeight;
-				r = itsStandardWidth * itsGuiScale / itsCurrentWidth;
-				itsGuiOffset = new Vector2((1 - r) / 2, 0);
-				itsGuiView = new Vector2(r, 1);
+				theViewRatio = itsStandardWidth * itsGuiScale / itsCurrentWidth;
+				itsGuiOffset = new Vector2((1 - theViewRatio) / 2, 0);
+				itsGuiView = new Vector2(theViewRatio, 1);
 			} else {
 				// 標準アスペクトより縦長の場合：上下にバンドを入れてゲームを描く
 				itsGuiScale = 1.0f * itsCurrentWidth / itsStandardWidth;
-				r = itsStandardHeight * itsGuiScale / itsCurrentHeight;
-				itsGuiOffset = new Vector2(0, (1 - r) / 2);
-				itsGuiView = new Vector2(1, r);
+				theViewRatio = itsStandardHeight * itsGuiScale / itsCurrentHeight;
+				itsGuiOffset = new Vector2(0, (1 - theViewRatio) / 2);
+				itsGuiView = new Vector2(1, theViewRatio);
 			}
 		}
 		return;
@@ -90,20 +89,20 @@ public class ScreenManager : MonoBehaviour {
 	}
 
 	public static Matrix4x4 GetGuiMatrix(Vector2 thePosition, float theSize, float theAngle) {
-		var r = Vector3.zero;
-		Quaternion x = new Quaternion();
-		Vector3 y = new Vector3();
+		Vector3 theTranslation;
+		Quaternion theRotation;
+		Vector3 theScale;
 		if (0 < itsGuiScale) {
 			// GUI描画されるサイズがゼロでない場合
-			r = Vector3.Scale(itsCurrentSize, itsGuiOffset + Vector2.Scale(thePosition, itsGuiView));
-			x = Quaternion.Euler(0, 0, theAngle);
-			y = new Vector3(itsGuiScale, itsGuiScale, 1) * theSize;
+			theTranslation = Vector3.Scale(itsCurrentSize, itsGuiOffset + Vector2.Scale(thePosition, itsGuiView));
+			theRotation = Quaternion.Euler(0, 0, theAngle);
+			theScale = new Vector3(itsGuiScale, itsGuiScale, 1) * theSize;
 		} else {
 			// GUI描画されるサイズがゼロの場合
-			r = Vector3.zero;
-			x = Quaternion.Euler(0, 0, theAngle);
-			y = new Vector3(1.0f * Screen.width / itsStandardSize.x, 1.0f * Screen.height / itsStandardSize.y, 1) * theSize;
+			theTranslation = Vector3.zero;
+			theRotation = Quaternion.Euler(0, 0, theAngle);
+			theScale = new Vector3(1.0f * Screen.width / itsStandardSize.x, 1.0f * Screen.height / itsStandardSize.y, 1) * theSize;
 		}
-		return Matrix4x4.TRS(r, x, y);
+		return Matrix4x4.TRS(theTranslation, theRotation, theScale);
 	}
 }

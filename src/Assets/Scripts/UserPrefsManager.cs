@@ -78,37 +78,37 @@ public class UserPrefsManager : MonoBehaviour {
 	}
 
 	public static int[] GetIntTable(string theKey) {
-		var r = "";
-		string[] x = null;
-		int[] y = null;
+		string theString;
+		string[] theItems;
+		int[] theTable;
 		
-		r = GetStringEntry(theKey, "");
+		theString = GetStringEntry(theKey, "");
 		
-		if (0 < r.Length) {
-			x = r.Split();
-			y = new int[x.Length];
+		if (0 < theString.Length) {
+			theItems = theString.Split();
+			theTable = new int[theItems.Length];
 			
-			for (var z = 0; z < x.Length; z++) {
-				y[z] = Convert.ToInt32(x[z]);
+			for (var i = 0; i < theItems.Length; i++) {
+				theTable[i] = Convert.ToInt32(theItems[i]);
 			}
-		} else y = null;
-		return y;
+		} else theTable = null;
+		return theTable;
 	}
 
 	public static void SetIntTable(string theKey, int[] theTable) {
-		var r = "";
-		string[] x = null;
-		int y = 0;
-		r = "";
+		string theString;
+		string[] theItems;
+		int i;
+		theString = "";
 		
 		if (theTable != null && 0 < theTable.Length) {
-			x = new string[theTable.Length];
+			theItems = new string[theTable.Length];
 			
-			for (y = 0; y < theTable.Length; y++) {
-				x[y] = theTable[y].ToString("D");
+			for (i = 0; i < theTable.Length; i++) {
+				theItems[i] = theTable[i].ToString("D");
 			}
-			r = String.Join(" ", x);
+			theString = String.Join(" ", theItems);
 		}
-		SetStringEntry(theKey, r);
+		SetStringEntry(theKey, theString);
 	}
 }

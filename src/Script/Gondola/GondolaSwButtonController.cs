@@ -29,7 +29,7 @@ public class GondolaSwButtonController : MonoBehaviour
 
     private IEnumerator ButtonDownSequence()
     {
-        float theButtonPosition = new float();
+        float theButtonPosition;
 
         theButtonPosition = 0;
         while (itsPhase == 1)
@@ -68,7 +68,7 @@ public class GondolaSwButtonController : MonoBehaviour
 
     private IEnumerator ButtonUpSequence()
     {
-        float theButtonPosition = new float();
+        float theButtonPosition;
 
         theButtonPosition = 0.03f;
         while (itsPhase == 3)

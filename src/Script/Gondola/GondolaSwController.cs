@@ -31,8 +31,8 @@ public class GondolaSwController : MonoBehaviour
 
     public virtual bool ButtonAction(int theId)
     {
-        float theDistance = new float();
-        bool theValue = new bool();
+        float theDistance;
+        bool theValue;
 
         theValue = false;
         if (itsActiveFlag && !itsBusyFlag)

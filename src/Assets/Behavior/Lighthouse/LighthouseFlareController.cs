@@ -27,7 +27,7 @@ public class LighthouseFlareController : MonoBehaviour
     
     void Update()
     {
-        Vector3     theLocalPosition    = default(Vector3);
+        Vector3     theLocalPosition;
         float       theAngle            = 0;
         
         if (0 < itsPhase)

@@ -55,7 +55,7 @@ public class LighthouseSwController : MonoBehaviour
     
     IEnumerator Start()
     {
-        bool    isActive    = default(bool);
+        bool    isActive;
         
         yield return null;
         
@@ -186,7 +186,7 @@ public class LighthouseSwController : MonoBehaviour
     
     public void OnMouseDrag()
     {
-        Vector3     theLocalPosition    = default(Vector3);
+        Vector3     theLocalPosition;
         
         theLocalPosition    = itsTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
         

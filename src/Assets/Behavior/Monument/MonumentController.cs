@@ -58,8 +58,8 @@ public class MonumentController : MonoBehaviour
     
     IEnumerator TestPlayerPosition()
     {
-        float   theCameraDistance   = default(float);
-        float   theWaitTime         = default(float);
+        float   theCameraDistance;
+        float   theWaitTime;
         
         while(true)
         {
@@ -94,7 +94,7 @@ public class MonumentController : MonoBehaviour
     
     IEnumerator SetMessageIndex()
     {
-        Vector3     theCameraLocal  = default(Vector3);
+        Vector3     theCameraLocal;
         int         theNewIndex;
         
         while(true)
@@ -124,7 +124,7 @@ public class MonumentController : MonoBehaviour
     
     IEnumerator SwitchMessageIndex(int theNextIndex)
     {
-        float   theScaleY   = default(float);
+        float   theScaleY;
         Vector3 theScale;
         
         theScaleY   = 1;

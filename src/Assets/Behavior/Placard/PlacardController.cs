@@ -44,8 +44,8 @@ public class PlacardController : MonoBehaviour
     
     IEnumerator TestPlayerPosition()
     {
-        float   theCameraDistance   = default(float);
-        float   theWaitTime         = default(float);
+        float   theCameraDistance;
+        float   theWaitTime;
         
         while(true)
         {

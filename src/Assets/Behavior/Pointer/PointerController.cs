@@ -112,7 +112,7 @@ public class PointerController : MonoBehaviour
     
     public void RevertFieldStatus()
     {
-        float   theAimLimitData = default(float);
+        float   theAimLimitData;
         Vector3 theAngles;
         
         itsTurnSpeed    = 0;

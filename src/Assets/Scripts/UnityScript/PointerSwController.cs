@@ -74,9 +74,9 @@ public class PointerSwController : MonoBehaviour
 
 	public virtual void OnMouseDown()
 	{
-		Vector3 vector = default(Vector3);
-		vector = itsParentTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
-		if (!(vector.magnitude >= 2f) && !(120f >= Vector3.Angle(vector, Vector3.forward)) && itsPhase == 0)
+		Vector3 theLocalPosition;
+		theLocalPosition = itsParentTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
+		if (!(theLocalPosition.magnitude >= 2f) && !(120f >= Vector3.Angle(theLocalPosition, Vector3.forward)) && itsPhase == 0)
 		{
 			itsPhase = 1;
 		}

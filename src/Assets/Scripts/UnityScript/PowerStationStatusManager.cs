@@ -48,8 +48,8 @@ public class PowerStationStatusManager : MonoBehaviour
 
 	public virtual void RecordFieldStatus()
 	{
-		bool hostStatus = default(bool);
-		bool terminalStatus = default(bool);
+		bool hostStatus;
+		bool terminalStatus;
 		hostStatus = itsSwitch[0].GetStatus();
 		terminalStatus = itsSwitch[1].GetStatus();
 		if (hostStatus != itsHostStatus)

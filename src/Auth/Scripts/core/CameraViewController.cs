@@ -94,7 +94,7 @@ public class CameraViewController : MonoBehaviour{
 	}
 	
 	private void CameraUpdate (){
-		int waterLevel = default(int);
+		int waterLevel;
 		this.itsAltitude = this.itsTransform.position.y;
 		if (5000 <= this.itsTransform.position.x) {
 			if (this.itsUndergroundMode < 2) {

@@ -43,7 +43,7 @@ public class FieldStatusManager : MonoBehaviour{
 	
 	private int[] MakeInitialTable (int theOldLength){
 		int[] tempStatusTable = null;
-		int i = default(int);
+		int i;
 		tempStatusTable = new int[this.itsInitialLength];
 		tempStatusTable[0] = this.itsAccessKey;
 		if (1 < this.itsInitialLength) {
@@ -64,7 +64,7 @@ public class FieldStatusManager : MonoBehaviour{
 	}
 	
 	public virtual int GetData (int theIndex){
-		int tempData = default(int);
+		int tempData;
 		if (0 <= theIndex && theIndex < this.itsInitialLength - 1) {
 			tempData = this.itsStatusTable[theIndex + 1];
 		} else {

@@ -12,7 +12,7 @@ public class GameMenuManager : MonoBehaviour{
 	private Matrix4x4 itsGuiMatrix;
 	
 	public virtual IEnumerator Start (){
-		int theIndex = default(int);
+		int theIndex;
 		if (GameMenuManager.itsInstance) {
 			this.itsPhase = 9;
 		} else {
