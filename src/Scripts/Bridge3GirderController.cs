@@ -26,9 +26,9 @@ public class Bridge3GirderController : MonoBehaviour
                     itsPositionY = -2.1f;
                     itsPhase = 2;
                 }
-                var localPosition1 = itsTransform.localPosition;
-                localPosition1.y = itsPositionY;
-                itsTransform.localPosition = localPosition1;
+                var downPosition = itsTransform.localPosition;
+                downPosition.y = itsPositionY;
+                itsTransform.localPosition = downPosition;
                 break;
             case 3:
                 itsPositionY += Time.deltaTime;
@@ -37,9 +37,9 @@ public class Bridge3GirderController : MonoBehaviour
                     itsPositionY = 0f;
                     itsPhase = 0;
                 }
-                var localPosition2 = itsTransform.localPosition;
-                localPosition2.y = itsPositionY;
-                itsTransform.localPosition = localPosition2;
+                var upPosition = itsTransform.localPosition;
+                upPosition.y = itsPositionY;
+                itsTransform.localPosition = upPosition;
                 break;
         }
     }

@@ -40,9 +40,9 @@ public class ChandelierController : MonoBehaviour
                     itsPolePosition = 0f;
                     itsPhase = 2;
                 }
-                var localPosition1 = itsPoleTransform.localPosition;
-                localPosition1.y = itsPolePosition;
-                itsPoleTransform.localPosition = localPosition1;
+                var upPosition = itsPoleTransform.localPosition;
+                upPosition.y = itsPolePosition;
+                itsPoleTransform.localPosition = upPosition;
                 break;
             case 3:
                 itsPolePosition -= Time.deltaTime;
@@ -51,9 +51,9 @@ public class ChandelierController : MonoBehaviour
                     itsPolePosition = -1f;
                     itsPhase = 0;
                 }
-                var localPosition2 = itsPoleTransform.localPosition;
-                localPosition2.y = itsPolePosition;
-                itsPoleTransform.localPosition = localPosition2;
+                var downPosition = itsPoleTransform.localPosition;
+                downPosition.y = itsPolePosition;
+                itsPoleTransform.localPosition = downPosition;
                 break;
         }
     }

@@ -51,20 +51,20 @@ public class DomeController : MonoBehaviour {
 	IEnumerator LiftUpSequence () {
 		itsPlayerController.HoldMove(false);
 		
-		itsPlayerDestnation = itsPlayerTransform.position + Vector3.up * 4.1f;
+		itsPlayerDestination = itsPlayerTransform.position + Vector3.up * 4.1f;
 		
 		while (itsLiftPosition < -2.7f) {
 			yield return null;
-			itsLiftPosition += 0.5f * Time.deltaTime;;
+			itsLiftPosition += 0.5f * Time.deltaTime;
 			Vector3 aVector = itsLiftTransform.localPosition;
 			aVector.y = itsLiftPosition;
 			itsLiftTransform.localPosition = aVector;		
 			
-			itsPlayerTransform.position = itsPlayerDestnation + Vector3.up * itsLiftPosition;
+			itsPlayerTransform.position = itsPlayerDestination + Vector3.up * itsLiftPosition;
 		}
 		
-		itsPlayerDestnation -= new Vector3(10000,0,0);
-		itsPlayerTransform.position = itsPlayerDestnation + Vector3.up * itsLiftPosition;
+		itsPlayerDestination -= new Vector3(10000,0,0);
+		itsPlayerTransform.position = itsPlayerDestination + Vector3.up * itsLiftPosition;
 		
 		itsTransform.root.gameObject.BroadcastMessage("PlayerMoved");
 
@@ -72,12 +72,12 @@ public class DomeController : MonoBehaviour {
 		
 		while (itsLiftPosition < 0.05f) {
 			yield return null;
-			itsLiftPosition += 2f * Time.deltaTime;;
+			itsLiftPosition += 2f * Time.deltaTime;
 			Vector3 aVector = itsLiftTransform.localPosition;
 			aVector.y = itsLiftPosition;
 			itsLiftTransform.localPosition = aVector;		
 			
-			itsPlayerTransform.position = itsPlayerDestnation + Vector3.up * itsLiftPosition;
+			itsPlayerTransform.position = itsPlayerDestination + Vector3.up * itsLiftPosition;
 		}
 		
 		itsPlayerStop = itsPlayerTransform.position;
@@ -108,6 +108,6 @@ public class DomeController : MonoBehaviour {
 	
 	int itsPhase;
 	float itsLiftPosition;
-	Vector3 itsPlayerDestnation;
+	Vector3 itsPlayerDestination;
 	Vector3 itsPlayerStop;
 }

@@ -26,7 +26,7 @@ public class FenceGb6Controller : MonoBehaviour {
 		itsBodyPosition = 0f;
 		
 		while (itsPhase == 1){
-			itsBodyPosition -= 0.5f * Time.deltaTime;;
+			itsBodyPosition -= 0.5f * Time.deltaTime;
 			if (-0.98f < itsBodyPosition){
 				Vector3 aVector = itsBody.localPosition;
 				aVector.y = itsBodyPosition;
@@ -49,7 +49,7 @@ public class FenceGb6Controller : MonoBehaviour {
 			itsBodyPosition = 0f;
 		
 		while (itsPhase == 3){
-			itsBodyPosition += Time.deltaTime;;
+			itsBodyPosition += Time.deltaTime;
 			if (itsBodyPosition <= 0){
 				Vector3 aVector = itsBody.localPosition;
 				aVector.y = itsBodyPosition;

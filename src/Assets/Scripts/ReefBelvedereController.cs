@@ -63,41 +63,41 @@ public class ReefBelvedereController : MonoBehaviour
 		while (itsLiftPosition < 0) {
 			yield return null;
 			itsLiftPosition += 0.9f * Time.deltaTime;
-			LiftStep1();
+			MoveDoor();
 		}
 		itsLiftPosition = 0;
-		LiftStep1();
+		MoveDoor();
 		yield return new WaitForSeconds(0.1f);
 		for (theLiftSpeed = 0; theLiftSpeed < 0.5f; ) {
 			yield return null;
 			itsLiftPosition += theLiftSpeed * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 			theLiftSpeed += 0.4f * Time.deltaTime;
 		}
 		while (itsLiftPosition < 1.25f) {
 			yield return null;
 			itsLiftPosition += 0.5f * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 		}
 		itsCameraViewController.FogClear(true);
 		while (itsLiftPosition < 2.3f) {
 			yield return null;
 			itsLiftPosition += 0.5f * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 		}
 		for (theLiftSpeed = 0.5f; 0.1f < theLiftSpeed; ) {
 			yield return null;
 			itsLiftPosition += theLiftSpeed * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 			theLiftSpeed -= 0.4f * Time.deltaTime;
 		}
 		while (itsLiftPosition < 2.7f) {
 			yield return null;
 			itsLiftPosition += 0.1f * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 		}
 		itsLiftPosition = 2.7f;
-		LiftStep2();
+		MoveLift();
 		yield return new WaitForSeconds(0.1f);
 		itsPlayerController.ReleaseMove(false);
 		itsPhase = 2;
@@ -115,41 +115,41 @@ public class ReefBelvedereController : MonoBehaviour
 		for (theLiftSpeed = 0; theLiftSpeed < 0.5f; ) {
 			yield return null;
 			itsLiftPosition -= theLiftSpeed * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 			theLiftSpeed += 0.4f * Time.deltaTime;
 		}
 		while (1.25f < itsLiftPosition) {
 			yield return null;
 			itsLiftPosition -= 0.5f * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 		}
 		itsCameraViewController.FogClear(false);
 		while (0.4f < itsLiftPosition) {
 			yield return null;
 			itsLiftPosition -= 0.5f * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 		}
 		for (theLiftSpeed = 0.5f; 0.1f < theLiftSpeed; ) {
 			yield return null;
 			itsLiftPosition -= theLiftSpeed * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 			theLiftSpeed -= 0.4f * Time.deltaTime;
 		}
 		while (0 < itsLiftPosition) {
 			yield return null;
 			itsLiftPosition -= 0.1f * Time.deltaTime;
-			LiftStep2();
+			MoveLift();
 		}
 		itsLiftPosition = 0;
-		LiftStep2();
+		MoveLift();
 		yield return new WaitForSeconds(0.1f);
 		while (-0.9f < itsLiftPosition) {
 			yield return null;
 			itsLiftPosition -= 0.9f * Time.deltaTime;
-			LiftStep1();
+			MoveDoor();
 		}
 		itsLiftPosition = -0.9f;
-		LiftStep1();
+		MoveDoor();
 		yield return new WaitForSeconds(0.1f);
 		itsPlayerController.ReleaseMove(false);
 		itsPhase = 0;
@@ -158,7 +158,7 @@ public class ReefBelvedereController : MonoBehaviour
 	/************************************************************
 	    <Uncategorized>
 	************************************************************/
-	private void LiftStep1()
+	private void MoveDoor()
 	{
 		Vector3 theLocalPosition;
 		theLocalPosition = itsDoorTransform.localPosition;
@@ -169,16 +169,16 @@ public class ReefBelvedereController : MonoBehaviour
 	/************************************************************
 	    <Uncategorized>
 	************************************************************/
-	private void LiftStep2()
+	private void MoveLift()
 	{
-		Vector3 theLocalPosition2;
+		Vector3 theLiftPosition;
 		Vector3 theLocalPosition;
 		theLocalPosition = itsDoorTransform.localPosition;
 		theLocalPosition.y = itsLiftPosition + 0.9f;
 		itsDoorTransform.localPosition = theLocalPosition;
-		theLocalPosition2 = itsLiftTransform.localPosition;
-		theLocalPosition2.y = itsLiftPosition;
-		itsLiftTransform.localPosition = theLocalPosition2;
+		theLiftPosition = itsLiftTransform.localPosition;
+		theLiftPosition.y = itsLiftPosition;
+		itsLiftTransform.localPosition = theLiftPosition;
 		itsPlayerTransform.position = itsPlayerStartpoint + Vector3.up * itsLiftPosition;
 	}
 
@@ -199,14 +199,14 @@ public class ReefBelvedereController : MonoBehaviour
 	public void PlayerMoved()
 	{
 		Vector3 theLocalPosition;
-		Vector3 theLocalPosition2;
+		Vector3 theLiftPosition;
 		if (0 < itsPhase) {
 			theLocalPosition = itsDoorTransform.localPosition;
 			theLocalPosition.y = 0;
 			itsDoorTransform.localPosition = theLocalPosition;
-			theLocalPosition2 = itsLiftTransform.localPosition;
-			theLocalPosition2.y = 0;
-			itsLiftTransform.localPosition = theLocalPosition2;
+			theLiftPosition = itsLiftTransform.localPosition;
+			theLiftPosition.y = 0;
+			itsLiftTransform.localPosition = theLiftPosition;
 			itsLiftPosition = -0.9f;
 			itsPhase = 0;
 		}

@@ -36,13 +36,6 @@ public class ReefBelvedereSwController : MonoBehaviour
 	public void Update()
 	{
 		Vector3 theLocalEulerAngles;
-		Vector3 theLocalEulerAngles3;
-		Vector3 theLocalEulerAngles5;
-		Vector3 theLocalEulerAngles7;
-		Vector3 theLocalEulerAngles2;
-		Vector3 theLocalEulerAngles4;
-		Vector3 theLocalEulerAngles6;
-		Vector3 theLocalEulerAngles8;
 		switch (itsPhase) {
 		case 1:
 			itsLocalEulerX += 360 * Time.deltaTime;
@@ -52,9 +45,9 @@ public class ReefBelvedereSwController : MonoBehaviour
 				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 			} else {
 				itsLocalEulerX = 80;
-				theLocalEulerAngles3 = itsShaftTransform.localEulerAngles;
-				theLocalEulerAngles3.x = itsLocalEulerX;
-				itsShaftTransform.localEulerAngles = theLocalEulerAngles3;
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 				itsBelvedereController.LiftUp();
 				itsPhase = 2;
 			}
@@ -67,28 +60,28 @@ public class ReefBelvedereSwController : MonoBehaviour
 		case 3:
 			itsLocalEulerX -= 120 * Time.deltaTime;
 			if (70 < itsLocalEulerX) {
-				theLocalEulerAngles5 = itsShaftTransform.localEulerAngles;
-				theLocalEulerAngles5.x = itsLocalEulerX;
-				itsShaftTransform.localEulerAngles = theLocalEulerAngles5;
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 			} else {
 				itsLocalEulerX = 70;
-				theLocalEulerAngles7 = itsShaftTransform.localEulerAngles;
-				theLocalEulerAngles7.x = itsLocalEulerX;
-				itsShaftTransform.localEulerAngles = theLocalEulerAngles7;
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 				itsPhase = 4;
 			}
 			break;
 		case 5:
 			itsLocalEulerX -= 360 * Time.deltaTime;
 			if (10 < itsLocalEulerX) {
-				theLocalEulerAngles2 = itsShaftTransform.localEulerAngles;
-				theLocalEulerAngles2.x = itsLocalEulerX;
-				itsShaftTransform.localEulerAngles = theLocalEulerAngles2;
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 			} else {
 				itsLocalEulerX = 10;
-				theLocalEulerAngles4 = itsShaftTransform.localEulerAngles;
-				theLocalEulerAngles4.x = itsLocalEulerX;
-				itsShaftTransform.localEulerAngles = theLocalEulerAngles4;
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 				itsBelvedereController.LiftDown();
 				itsPhase = 6;
 			}
@@ -101,14 +94,14 @@ public class ReefBelvedereSwController : MonoBehaviour
 		case 7:
 			itsLocalEulerX += 120 * Time.deltaTime;
 			if (itsLocalEulerX < 20) {
-				theLocalEulerAngles6 = itsShaftTransform.localEulerAngles;
-				theLocalEulerAngles6.x = itsLocalEulerX;
-				itsShaftTransform.localEulerAngles = theLocalEulerAngles6;
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 			} else {
 				itsLocalEulerX = 20;
-				theLocalEulerAngles8 = itsShaftTransform.localEulerAngles;
-				theLocalEulerAngles8.x = itsLocalEulerX;
-				itsShaftTransform.localEulerAngles = theLocalEulerAngles8;
+				theLocalEulerAngles = itsShaftTransform.localEulerAngles;
+				theLocalEulerAngles.x = itsLocalEulerX;
+				itsShaftTransform.localEulerAngles = theLocalEulerAngles;
 				itsPhase = 0;
 			}
 			break;

@@ -100,7 +100,7 @@ public class WarpFieldController : MonoBehaviour
 			if (!(itsCameraDistance >= 1.25f))
 			{
 				theScale = Mathf.Min(Mathf.Pow(4, ((1.25f - itsCameraDistanceH) * 4)), 160);
-				theAngle = ((Mathf.Cos(Mathf.Clamp01(itsCameraDistanceH - 0.25f) * 3.1415927f) + 1) * 42.1f);
+				theAngle = ((Mathf.Cos(Mathf.Clamp01(itsCameraDistanceH - 0.25f) * Mathf.PI) + 1) * 42.1f);
 			}
 			else 
 			{

@@ -169,16 +169,16 @@ public class GondolaController : MonoBehaviour
             itsGuidePosition += 5 * Time.deltaTime;
             if (itsGuidePosition < itsGuidePositionTable[theDestination])
             {
-                Vector3 aV1 = itsGuide.localPosition;
-                aV1.y = itsGuidePosition;
-                itsGuide.localPosition = aV1;
+                aV = itsGuide.localPosition;
+                aV.y = itsGuidePosition;
+                itsGuide.localPosition = aV;
             }
             else
             {
                 itsGuidePosition = itsGuidePositionTable[theDestination];
-                Vector3 aV1 = itsGuide.localPosition;
-                aV1.y = itsGuidePosition;
-                itsGuide.localPosition = aV1;
+                aV = itsGuide.localPosition;
+                aV.y = itsGuidePosition;
+                itsGuide.localPosition = aV;
                 break;
             }
             yield return null;
@@ -200,16 +200,16 @@ public class GondolaController : MonoBehaviour
             itsGuidePosition -= 5 * Time.deltaTime;
             if (itsGuidePositionTable[theDestination] < itsGuidePosition)
             {
-                Vector3 aV1 = itsGuide.localPosition;
-                aV1.y = itsGuidePosition;
-                itsGuide.localPosition = aV1;
+                aV = itsGuide.localPosition;
+                aV.y = itsGuidePosition;
+                itsGuide.localPosition = aV;
             }
             else
             {
                 itsGuidePosition = itsGuidePositionTable[theDestination];
-                Vector3 aV1 = itsGuide.localPosition;
-                aV1.y = itsGuidePosition;
-                itsGuide.localPosition = aV1;
+                aV = itsGuide.localPosition;
+                aV.y = itsGuidePosition;
+                itsGuide.localPosition = aV;
                 break;
             }
             yield return null;
@@ -265,9 +265,9 @@ public class GondolaController : MonoBehaviour
         }
     }
 
-    public virtual void SetSwitchController(GondolaSwController thrValue)
+    public virtual void SetSwitchController(GondolaSwController theValue)
     {
-        itsSwitchController = thrValue;
+        itsSwitchController = theValue;
     }
 
     public virtual void PlayerMoved()
@@ -280,9 +280,9 @@ public class GondolaController : MonoBehaviour
         itsGuide.localPosition = aV;
 
         itsShaftAngle = 0;
-        Vector3 aV2 = itsShaft.localEulerAngles;
-        aV2.y = itsShaftAngle;
-        itsShaft.localEulerAngles = aV2;
+        aV = itsShaft.localEulerAngles;
+        aV.y = itsShaftAngle;
+        itsShaft.localEulerAngles = aV;
 
         if (itsSwitchController)
         {

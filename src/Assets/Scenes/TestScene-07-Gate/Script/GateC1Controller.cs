@@ -78,9 +78,9 @@ public class GateC1Controller : MonoBehaviour {
 				itsGatePhase	= 0;
 			}
 			
-			Vector3	theLocalPosition3	= itsDoorTransform.localPosition;
-			theLocalPosition3.y	= itsDoorPos;
-			itsDoorTransform.localPosition	= theLocalPosition3;
+			theLocalPosition	= itsDoorTransform.localPosition;
+			theLocalPosition.y	= itsDoorPos;
+			itsDoorTransform.localPosition	= theLocalPosition;
 			break;
 		}
 	}
