@@ -117,7 +117,7 @@ public class Bridge1SwController : MonoBehaviour
     public virtual void OnMouseDown()
     {
         var thePosition = itsHeadTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
-        if (!(thePosition.magnitude >= 2f) && !(135 >= Vector3.Angle(thePosition, Vector3.forward)))
+        if (thePosition.magnitude < 2f && 135 < Vector3.Angle(thePosition, Vector3.forward))
         {
             switch (itsPhase)
             {

@@ -115,7 +115,7 @@ public class Bridge3SwController : MonoBehaviour
     public virtual void OnMouseDown()
     {
         var thePosition = itsShaftTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
-        if (!(thePosition.magnitude >= 2f) && !(135 >= Vector3.Angle(thePosition, Vector3.forward)))
+        if (thePosition.magnitude < 2f && 135 < Vector3.Angle(thePosition, Vector3.forward))
         {
             switch (itsPhase)
             {

@@ -36,7 +36,7 @@ public class ChandelierAccessController : MonoBehaviour
             for (; ; )
             {
                 thePlayerDistance = (CameraViewController.itsViewPoint - itsTransform.position).magnitude;
-                if (!(thePlayerDistance >= 5f))
+                if (thePlayerDistance < 5f)
                 {
                     for (; ;)
                     {
@@ -79,7 +79,7 @@ public class ChandelierAccessController : MonoBehaviour
                     loweredPosition.y = itsConsolePosY;
                     itsConsoleTransform.position = loweredPosition;
                 }
-                else if (!(30f >= thePlayerDistance))
+                else if (30f < thePlayerDistance)
                 {
                     break;
                 }

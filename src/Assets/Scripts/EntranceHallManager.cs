@@ -200,7 +200,7 @@ public class EntranceHallManager : MonoBehaviour {
 				GUI.DrawTexture(new Rect(224, r * 35 + 160, 512, 32), itsBlankPlayerPicture);
 				if (r != itsCurrentEntry) GUI.Label(new Rect(240, r * 35 + 160, 480, 30), itsEntryName[r], itsDimStyle);
 			}
-			if (!(itsWaitTime >= Time.time)) {
+			if (itsWaitTime < Time.time) {
 				DeleteCurrentEntry();
 				itsPhase = 1;
 			}

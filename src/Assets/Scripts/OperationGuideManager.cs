@@ -24,7 +24,7 @@ public class OperationGuideManager : MonoBehaviour
 		if (thePhase == 2)
 		{
 			itsDisplayScale += (2.5f * Time.deltaTime);
-			if (!(1 >= itsDisplayScale))
+			if (1 < itsDisplayScale)
 			{
 				itsDisplayScale = 1;
 				itsPhase = 3;
@@ -35,7 +35,7 @@ public class OperationGuideManager : MonoBehaviour
 			if (thePhase == 4)
 			{
 				itsDisplayScale -= (2.5f * Time.deltaTime);
-				if (!(itsDisplayScale >= 0))
+				if (itsDisplayScale < 0)
 				{
 					itsDisplayScale = 0;
 					itsPhase = 1;

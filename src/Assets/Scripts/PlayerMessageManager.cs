@@ -29,7 +29,7 @@ public class PlayerMessageManager : MonoBehaviour
 	{
 		if (itsMessageFlag)
 		{
-			if (!(Time.time >= itsMessageLimit))
+			if (Time.time < itsMessageLimit)
 			{
 				useGUILayout = false;
 				GUI.matrix = itsGuiMatrix;

@@ -17,7 +17,7 @@ public class SeabedPlaneController : MonoBehaviour
 			theViewPointY = CameraViewController.itsViewPoint.y;
 			if (isActive)
 			{
-				if (!(1f >= theViewPointY))
+				if (1f < theViewPointY)
 				{
 					isActive = false;
 					theRenderer.enabled = false;
@@ -30,7 +30,7 @@ public class SeabedPlaneController : MonoBehaviour
 			}
 			else 
 			{
-				if (!(theViewPointY >= 0.75f))
+				if (theViewPointY < 0.75f)
 				{
 					isActive = true;
 					theRenderer.enabled = true;

@@ -22,7 +22,7 @@ public class TerraceGateController : MonoBehaviour
 		Vector3 theAngles;
 		if (thePhase == 2)
 		{
-			if (!(20 >= (CameraViewController.itsViewPoint - itsPosition).magnitude))
+			if (20 < (CameraViewController.itsViewPoint - itsPosition).magnitude)
 				itsGatePhase = 3;
 		}
 		else 
@@ -30,7 +30,7 @@ public class TerraceGateController : MonoBehaviour
 			if (thePhase == 1)
 			{
 				itsGatePos -= (30 * Time.deltaTime);
-				if (!(-12.5f >= itsGatePos))
+				if (-12.5f < itsGatePos)
 				{
 					theAngles = itsTransform.localEulerAngles;
 					theAngles.y = itsGatePos;
@@ -50,7 +50,7 @@ public class TerraceGateController : MonoBehaviour
 				if (thePhase == 3)
 				{
 					itsGatePos += (30 * Time.deltaTime);
-					if (!(itsGatePos >= 12.5f))
+					if (itsGatePos < 12.5f)
 					{
 						theAngles = itsTransform.localEulerAngles;
 						theAngles.y = itsGatePos;

@@ -47,7 +47,7 @@ public class TerraceSwController : MonoBehaviour
 				if (theKnobPhase == 1)
 				{
 					itsKnobPosition[theIndex] = (itsKnobPosition[theIndex] + (60 * Time.deltaTime));
-					if (!(15 >= itsKnobPosition[theIndex]))
+					if (15 < itsKnobPosition[theIndex])
 					{
 						itsKnobPosition[theIndex] = 15;
 						itsKnobPhase[theIndex] = 2;
@@ -62,7 +62,7 @@ public class TerraceSwController : MonoBehaviour
 					if (theKnobPhase == 3)
 					{
 						itsKnobPosition[theIndex] = (itsKnobPosition[theIndex] - (60 * Time.deltaTime));
-						if (!(itsKnobPosition[theIndex] >= -15))
+						if (itsKnobPosition[theIndex] < -15)
 						{
 							itsKnobPosition[theIndex] = -15;
 							itsKnobPhase[theIndex] = 0;
@@ -80,7 +80,7 @@ public class TerraceSwController : MonoBehaviour
 			if (thePhase == 2)
 			{
 				itsButtonPosition += (0.1f * Time.deltaTime);
-				if (!(0.01f >= itsButtonPosition))
+				if (0.01f < itsButtonPosition)
 				{
 					itsButtonPosition = 0.01f;
 					thePattern = 0;
@@ -109,7 +109,7 @@ public class TerraceSwController : MonoBehaviour
 				if (thePhase == 4)
 				{
 					itsButtonPosition -= (0.05f * Time.deltaTime);
-					if (!(itsButtonPosition >= 0))
+					if (itsButtonPosition < 0)
 					{
 						itsButtonPosition = 0;
 						itsPhase = 0;
@@ -159,7 +159,7 @@ public class TerraceSwController : MonoBehaviour
 	{
 		Vector3 theOffset;
 		theOffset = itsParentTransform.InverseTransformPoint(CameraViewController.itsViewPoint) - new Vector3(0, 1.5f, (-0.7f));
-		if (!(theOffset.magnitude >= 0.7f) && !(90 >= Vector3.Angle(theOffset, Vector3.forward)) && itsPhase == 0)
+		if (theOffset.magnitude < 0.7f && 90 < Vector3.Angle(theOffset, Vector3.forward) && itsPhase == 0)
 			itsPhase = 2;
 	}
 	public virtual void PlayerMoved()

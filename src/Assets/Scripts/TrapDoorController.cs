@@ -33,7 +33,7 @@ public class TrapDoorController : MonoBehaviour
 		for (;;)
 		{
 			theDoorAngle += (90 * Time.deltaTime);
-			if (!(-1 >= theDoorAngle))
+			if (-1 < theDoorAngle)
 			{
 				break;
 			}

@@ -40,7 +40,7 @@ public class WarpFieldController : MonoBehaviour
 			while (itsPhase == 0)
 			{
 				TestCameraPosition();
-				if (!(itsCameraDistance >= 10))
+				if (itsCameraDistance < 10)
 				{
 					itsPhase = 1;
 					itsRendererC.enabled = true;
@@ -67,14 +67,14 @@ public class WarpFieldController : MonoBehaviour
 			while (0 < itsPhase)
 			{
 				TestCameraPosition();
-				if (!(itsCameraDistanceH >= 0.25f))
+				if (itsCameraDistanceH < 0.25f)
 				{
 					itsPhase = 2;
 					itsWarpLink.WarpIn();
 				}
 				else 
 				{
-					if (!(10 >= itsCameraDistance))
+					if (10 < itsCameraDistance)
 					{
 						itsPhase = 0;
 						itsRendererC.enabled = false;
@@ -95,9 +95,9 @@ public class WarpFieldController : MonoBehaviour
 		float theAngle;
 		if (0 < itsPhase)
 		{
-			if (!(0.01f >= itsCameraDistance))
+			if (0.01f < itsCameraDistance)
 				itsTransform.LookAt(itsCameraPointH);
-			if (!(itsCameraDistance >= 1.25f))
+			if (itsCameraDistance < 1.25f)
 			{
 				theScale = Mathf.Min(Mathf.Pow(4, ((1.25f - itsCameraDistanceH) * 4)), 160);
 				theAngle = ((Mathf.Cos(Mathf.Clamp01(itsCameraDistanceH - 0.25f) * Mathf.PI) + 1) * 42.1f);
@@ -131,7 +131,7 @@ public class WarpFieldController : MonoBehaviour
 			itsRendererL.enabled = true;
 			itsRendererR.enabled = true;
 			theOffset = (CameraViewController.itsRootTransform.position - itsWarpLink.transform.position);
-			if (!(0.36f >= theOffset.magnitude))
+			if (0.36f < theOffset.magnitude)
 			{
 				MonoBehaviour.print("warp error " + theOffset.magnitude);
 				theOffset = Vector3.zero;

@@ -33,7 +33,7 @@ public class PointerSwController : MonoBehaviour
 			case 1:
 			{
 				itsKnobPosition -= 75f * Time.deltaTime;
-				if (!(itsKnobPosition >= -15f))
+				if (itsKnobPosition < -15f)
 				{
 					itsKnobPosition = -15f;
 					itsPhase = 2;
@@ -46,7 +46,7 @@ public class PointerSwController : MonoBehaviour
 			case 3:
 			{
 				itsKnobPosition += 150f * Time.deltaTime;
-				if (!(3f >= itsKnobPosition))
+				if (3f < itsKnobPosition)
 				{
 					itsKnobPosition = 3f;
 					itsPhase = 4;
@@ -59,7 +59,7 @@ public class PointerSwController : MonoBehaviour
 			case 4:
 			{
 				itsKnobPosition -= 150f * Time.deltaTime;
-				if (!(itsKnobPosition >= 0f))
+				if (itsKnobPosition < 0f)
 				{
 					itsKnobPosition = 0f;
 					itsPhase = 0;
@@ -76,7 +76,7 @@ public class PointerSwController : MonoBehaviour
 	{
 		Vector3 theLocalPosition;
 		theLocalPosition = itsParentTransform.InverseTransformPoint(CameraViewController.itsViewPoint);
-		if (!(theLocalPosition.magnitude >= 2f) && !(120f >= Vector3.Angle(theLocalPosition, Vector3.forward)) && itsPhase == 0)
+		if (theLocalPosition.magnitude < 2f && 120f < Vector3.Angle(theLocalPosition, Vector3.forward) && itsPhase == 0)
 		{
 			itsPhase = 1;
 		}

@@ -66,7 +66,7 @@ public class PowerStationController : MonoBehaviour
 			case 1:
 			{
 				itsPolePosition += Time.deltaTime;
-				if (!(0f >= itsPolePosition))
+				if (0f < itsPolePosition)
 				{
 					itsPolePosition = 0f;
 					itsPhase = 2;
@@ -79,7 +79,7 @@ public class PowerStationController : MonoBehaviour
 			case 3:
 			{
 				itsPolePosition -= Time.deltaTime;
-				if (!(itsPolePosition >= -10f))
+				if (itsPolePosition < -10f)
 				{
 					itsPolePosition = -10f;
 					itsPhase = 0;

@@ -36,7 +36,7 @@ public class PowerStationSwButtonController : MonoBehaviour
 			case 1:
 			{
 				itsButtonPosY += 0.1f * Time.deltaTime;
-				if (!(0f >= itsButtonPosY))
+				if (0f < itsButtonPosY)
 				{
 					itsButtonPosY = 0f;
 					itsPhase = 2;
@@ -49,7 +49,7 @@ public class PowerStationSwButtonController : MonoBehaviour
 			case 2:
 			{
 				itsButtonPosY -= 0.03f * Time.deltaTime;
-				if (!(itsButtonPosY >= -0.03f))
+				if (itsButtonPosY < -0.03f)
 				{
 					itsButtonPosY = -0.03f;
 					itsPhase = 7;
@@ -63,7 +63,7 @@ public class PowerStationSwButtonController : MonoBehaviour
 			case 3:
 			{
 				itsButtonPosY -= 0.5f * Time.deltaTime;
-				if (!(itsButtonPosY >= -0.03f))
+				if (itsButtonPosY < -0.03f)
 				{
 					itsButtonPosY = -0.03f;
 					itsPhase = 7;
@@ -77,7 +77,7 @@ public class PowerStationSwButtonController : MonoBehaviour
 			case 4:
 			{
 				itsButtonPosY += 0.1f * Time.deltaTime;
-				if (!(0f >= itsButtonPosY))
+				if (0f < itsButtonPosY)
 				{
 					itsButtonPosY = 0f;
 					itsPhase = 5;
@@ -92,7 +92,7 @@ public class PowerStationSwButtonController : MonoBehaviour
 
 	public virtual void OnMouseDown()
 	{
-		if (!((CameraViewController.itsViewPoint - itsTransform.position).magnitude >= 3f))
+		if ((CameraViewController.itsViewPoint - itsTransform.position).magnitude < 3f)
 		{
 			switch (itsPhase)
 			{

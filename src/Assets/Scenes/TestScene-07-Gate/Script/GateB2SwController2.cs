@@ -120,7 +120,7 @@ public class GateB2SwController2 : MonoBehaviour{
 		if( !itsBusyFlag && !itsHost.TestBusy() ){
 			Vector3	theLocalPos;
 			theLocalPos	= itsBodyTransform.InverseTransformPoint( CameraViewController.itsViewPoint );
-			if( !(2 <= theLocalPos.magnitude) ){
+			if( 2 > theLocalPos.magnitude ){
 				if( 135 < Vector3.Angle( theLocalPos, Vector3.forward ) ){
 					switch( itsPhase ){
 					case 10:
