@@ -89,7 +89,4 @@ public class OperationGuideManager : MonoBehaviour
 	{
 		itsGuiMatrix = theGuiMatrix;
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -84,7 +84,4 @@ public class PlayerMessageManager : MonoBehaviour
 	{
 		itsGuiMatrix = theGuiMatrix;
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -44,7 +44,4 @@ public class SeabedPlaneController : MonoBehaviour
 			yield return new WaitForSeconds(theWaitTime);
 		}
 	}
-	public virtual void Main()
-	{
-	}
 }

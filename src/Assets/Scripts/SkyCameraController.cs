@@ -8,7 +8,4 @@ public class SkyCameraController : MonoBehaviour
 		yield return new WaitForSeconds(1.5f);
 		GetComponent<Camera>().enabled = false;
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -60,5 +60,4 @@ public class StatueArmLtController : MonoBehaviour {
         itsArm.localEulerAngles = new Vector3(itsCurrentPosition * 30, 0, 0);		// 腕下部の向き計算
         itsPhase = 1;	// フィールドの状態を復元したのでアイドル状態に遷移
     }
-    public virtual void Main () {}
 }

@@ -65,5 +65,4 @@ public class StatueArmRtController : MonoBehaviour {
         itsArm.localEulerAngles  = new Vector3(itsPositionTable[itsCurrentPosition], 0, 0);			// 腕の向き更新
         itsPhase = 1;	// フィールドの状態を復元したのでアイドル状態に遷移
     }
-    public virtual void Main () {}
 }

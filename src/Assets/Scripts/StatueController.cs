@@ -52,5 +52,4 @@ public class StatueController : MonoBehaviour {
     public virtual bool GetBusy () {
         return !(itsPhase == 1);
     }
-    public virtual void Main () {}
 }

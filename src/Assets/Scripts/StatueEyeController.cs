@@ -65,5 +65,4 @@ public class StatueEyeController : MonoBehaviour {	//目の部分のコントロ
         itsEyeL.localEulerAngles  = new Vector3(0,0,itsCurrentPosition* -80);	    // 左目の向き更新
         itsPhase = 1;				// フィールドの状態を復元したのでアイドル状態に遷移
     }
-    public virtual void Main () {}
 }

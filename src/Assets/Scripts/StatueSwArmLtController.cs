@@ -65,5 +65,4 @@ public class StatueSwArmLtController : MonoBehaviour {
 
         }
     }
-    public virtual void Main () {}
 }

@@ -65,5 +65,4 @@ public class StatueSwArmRtController : MonoBehaviour {
 
         }
     }
-    public virtual void Main () {}
 }

@@ -64,5 +64,4 @@ public class StatueSwController : MonoBehaviour {	//石像のコントローラ�
             itsPhase = 0;	    // 状態 待機中に遷移
         }
     }
-    public virtual void Main () {}
 }

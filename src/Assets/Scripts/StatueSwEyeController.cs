@@ -65,5 +65,4 @@ public class StatueSwEyeController : MonoBehaviour {
 
         }
     }
-    public virtual void Main () {}
 }

@@ -44,5 +44,4 @@ public class SummitDoorController : MonoBehaviour {
             break;
         }
     }
-    public virtual void Main () {}
 }

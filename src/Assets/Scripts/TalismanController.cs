@@ -30,7 +30,4 @@ public class TalismanController : MonoBehaviour
 			}
 		}
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -88,7 +88,4 @@ public class TerraceGateController : MonoBehaviour
 	{
 		return itsGatePhase;
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -207,7 +207,4 @@ public class TerraceSwController : MonoBehaviour
 			}
 		}
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -9,7 +9,4 @@ public class TerraceSwTrigger : MonoBehaviour
 	{
 		itsOwner.ToggleKnob(itsIndex);
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -51,7 +51,4 @@ public class TrapDoorController : MonoBehaviour
 		theAngles.x = 0;
 		itsShaftTransform.localEulerAngles = theAngles;
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -9,7 +9,4 @@ public class TrapDoorTrigger : MonoBehaviour
 		if (theTarget.tag == "Player")
 			itsOwner.TriggerAction(theTarget.transform);
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -142,7 +142,4 @@ public class WarpFieldController : MonoBehaviour
 			itsEnvironmentRoot.BroadcastMessage("PlayerMoved");
 		}
 	}
-	public virtual void Main()
-	{
-	}
 }

@@ -290,8 +290,4 @@ public class GondolaController : MonoBehaviour
             itsSwitchController.SetActiveFlag(true);
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

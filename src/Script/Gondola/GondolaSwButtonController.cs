@@ -100,8 +100,4 @@ public class GondolaSwButtonController : MonoBehaviour
             itsTransform.localPosition = aV;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

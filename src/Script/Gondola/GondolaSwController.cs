@@ -69,8 +69,4 @@ public class GondolaSwController : MonoBehaviour
     {
         itsActiveFlag = theValue;
     }
-
-    public virtual void Main()
-    {
-    }
 }

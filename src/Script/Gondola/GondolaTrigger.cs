@@ -29,8 +29,4 @@ public class GondolaTrigger : MonoBehaviour
     {
         isActive = false;
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -12,10 +12,6 @@ public class PointerSwController : MonoBehaviour
 
 	private int itsPhase;
 
-	public PointerSwController()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		itsTransform = transform;
@@ -128,9 +124,5 @@ public class PointerSwController : MonoBehaviour
 			result = itsPhase == 3;
 		}
 		return result;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

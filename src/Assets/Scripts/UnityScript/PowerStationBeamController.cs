@@ -16,10 +16,6 @@ public class PowerStationBeamController : MonoBehaviour
 
 	private bool isActive;
 
-	public PowerStationBeamController()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		Transform theTransform = transform;
@@ -72,9 +68,5 @@ public class PowerStationBeamController : MonoBehaviour
 			itsRenderer.enabled = false;
 			itsTerminalProbe.BeamStop();
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

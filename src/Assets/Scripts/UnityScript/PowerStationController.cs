@@ -18,10 +18,6 @@ public class PowerStationController : MonoBehaviour
 
 	private int itsPhase;
 
-	public PowerStationController()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		itsTransform = transform;
@@ -145,9 +141,5 @@ public class PowerStationController : MonoBehaviour
 			itsPhase = 0;
 		}
 		itsTerminalStatus = theTerminalValue;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

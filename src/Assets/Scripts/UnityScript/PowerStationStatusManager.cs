@@ -18,10 +18,6 @@ public class PowerStationStatusManager : MonoBehaviour
 
 	private bool itsTerminalStatus;
 
-	public PowerStationStatusManager()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		itsHostController = GetComponent<PowerStationController>();
@@ -62,9 +58,5 @@ public class PowerStationStatusManager : MonoBehaviour
 			itsTerminalStatus = terminalStatus;
 			itsFieldStatusManager.SetData(1, (!itsTerminalStatus) ? 0 : 1);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

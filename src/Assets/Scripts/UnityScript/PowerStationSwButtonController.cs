@@ -16,10 +16,6 @@ public class PowerStationSwButtonController : MonoBehaviour
 
 	private int itsPhase;
 
-	public PowerStationSwButtonController()
-	{
-	}
-
 	public virtual void Awake()
 	{
 		itsTransform = transform;
@@ -139,9 +135,5 @@ public class PowerStationSwButtonController : MonoBehaviour
 	{
 		itsOwner = theOwner;
 		itsButtonId = theButtonId;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -14,10 +14,6 @@ public class PowerStationSwController : MonoBehaviour
 
     private int itsPhase;
 
-    public PowerStationSwController()
-    {
-    }
-
     public void Awake()
     {
         itsTransform = transform;
@@ -189,9 +185,5 @@ public class PowerStationSwController : MonoBehaviour
                 itsPhase = 0;
             }
         }
-    }
-
-    public void Main()
-    {
     }
 }

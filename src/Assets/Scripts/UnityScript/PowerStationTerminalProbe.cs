@@ -7,10 +7,6 @@ public class PowerStationTerminalProbe : MonoBehaviour
     public GameObject itsHostObject;
     private PowerStationBeamController itsOwner;
 
-    public PowerStationTerminalProbe()
-    {
-    }
-
     public void SetOwner(PowerStationBeamController theOwner)
     {
         itsOwner = theOwner;
@@ -29,9 +25,5 @@ public class PowerStationTerminalProbe : MonoBehaviour
     public void BeamStop()
     {
         itsHostObject.SendMessage("PowerStationBeamStop");
-    }
-
-    public void Main()
-    {
     }
 }

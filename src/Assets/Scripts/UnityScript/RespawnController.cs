@@ -338,8 +338,4 @@ public class RespawnController : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		SceneManager.LoadScene("EntranceHall");
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -24,8 +24,4 @@ public class RespawnTrigger : MonoBehaviour
 			itsHost.PlayerIn(theTarget);
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -35,8 +35,4 @@ public class ShrineLightController : MonoBehaviour
 	{
 		itsLight.enabled = false;
 	}
-
-	public virtual void Main()
-	{
-	}
 }

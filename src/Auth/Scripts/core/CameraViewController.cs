@@ -300,7 +300,4 @@ public class CameraViewController : MonoBehaviour{
 	public virtual void ChangeGuiMatrix (Matrix4x4 theGuiMatrix){
 		this.itsGuiMatrix = theGuiMatrix;
 	}
-	
-	public virtual void Main (){
-	}
 }

@@ -50,7 +50,4 @@ public class ScreenManagerCamera : MonoBehaviour{
 		}
 		this.itsCamera.rect = this.itsCameraRect;
 	}
-	
-	public virtual void Main (){
-	}
 }

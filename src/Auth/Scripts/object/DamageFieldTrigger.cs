@@ -8,7 +8,4 @@ public class DamageFieldTrigger : MonoBehaviour{
 			theTarget.GetComponent<GamePlayerController>().AddDamage();
 		}
 	}
-	
-	public virtual void Main (){
-	}
 }

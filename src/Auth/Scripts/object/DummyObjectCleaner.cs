@@ -6,7 +6,4 @@ public class DummyObjectCleaner : MonoBehaviour{
 	public virtual void Start (){
 		Object.Destroy(this.gameObject, Random.Range(0.2f, 0.5f));
 	}
-	
-	public virtual void Main (){
-	}
 }

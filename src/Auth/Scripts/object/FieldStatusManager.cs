@@ -84,7 +84,4 @@ public class FieldStatusManager : MonoBehaviour{
 	public virtual bool RefDirty (){
 		return this.itsDirtyFlag;
 	}
-	
-	public virtual void Main (){
-	}
 }

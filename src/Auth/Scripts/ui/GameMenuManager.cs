@@ -75,7 +75,4 @@ public class GameMenuManager : MonoBehaviour{
 	public virtual void ChangeGuiMatrix (Matrix4x4 theGuiMatrix){
 		this.itsGuiMatrix = theGuiMatrix;
 	}
-	
-	public virtual void Main (){
-	}
 }
