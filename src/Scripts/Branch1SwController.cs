@@ -49,7 +49,7 @@ public class Branch1SwController : MonoBehaviour
 		yield return new WaitForSeconds (1) ;
 		itsButtonPosition =0 ;
 		aPosition = itsTransform.localPosition ;
-		aPosition.z = 0f ;
+		aPosition.z = itsButtonPosition ;
 		itsTransform.localPosition = aPosition ;
 		itsPhase = 0 ;
 	}
@@ -82,7 +82,7 @@ public class Branch1SwController : MonoBehaviour
 		{
 			itsButtonPosition = 0 ;
 			aPosition = itsTransform.localPosition ;
-			aPosition.z = 0f ;
+			aPosition.z = itsButtonPosition ;
 			itsTransform.localPosition = aPosition ;
 			itsPhase = 0 ;
 		}

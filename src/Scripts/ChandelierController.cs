@@ -80,7 +80,7 @@ public class ChandelierController : MonoBehaviour
             {
                 itsPolePosition = 0f;
                 var localPosition = itsPoleTransform.localPosition;
-                localPosition.y = 0f;
+                localPosition.y = itsPolePosition;
                 itsPoleTransform.localPosition = localPosition;
                 itsPhase = 2;
             }
@@ -89,7 +89,7 @@ public class ChandelierController : MonoBehaviour
         {
             itsPolePosition = -1f;
             var localPosition = itsPoleTransform.localPosition;
-            localPosition.y = -1f;
+            localPosition.y = itsPolePosition;
             itsPoleTransform.localPosition = localPosition;
             itsPhase = 0;
         }

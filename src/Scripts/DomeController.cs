@@ -17,7 +17,7 @@ public class DomeController : MonoBehaviour {
 	
 	// Use this for initialization
 	public virtual void Start () {
-		itsPlayerController = (itsPlayerTransform.GetComponent<GamePlayerController>());
+		itsPlayerController = itsPlayerTransform.GetComponent<GamePlayerController>();
 	}
 	
 	// Update is called once per frame

@@ -22,21 +22,21 @@ public class ElevatorController : MonoBehaviour {
 	public virtual void Start () {
 		Transform theTransform;
 	
-		itsPlayerController = (itsPlayerTransform.GetComponent<GamePlayerController>());
+		itsPlayerController = itsPlayerTransform.GetComponent<GamePlayerController>();
 		
 		theTransform = itsTransform.Find("TriggerSphere");
-		itsTriggerIn = (theTransform.GetComponent<ElevatorTrigger>());
+		itsTriggerIn = theTransform.GetComponent<ElevatorTrigger>();
 		itsTriggerInPosition = theTransform.position;
 		
 		theTransform = itsElevatorOut.Find("TriggerSphere");
-		itsTriggerOut = (theTransform.GetComponent<ElevatorTrigger>());
+		itsTriggerOut = theTransform.GetComponent<ElevatorTrigger>();
 		itsTriggerOutPosition = theTransform.position;
 		
 		itsFloorInTransform = itsTransform.Find("ElevatorInFloor");
 		
-		itsFloorOutRenderer = (itsElevatorOut.Find("ElevatorOutFloor").GetComponent<Renderer>());
+		itsFloorOutRenderer = itsElevatorOut.Find("ElevatorOutFloor").GetComponent<Renderer>();
 		
-		itsRingMaterial = (itsElevatorOut.Find("ElevatorOutRing").GetComponent<Renderer>()).material;
+		itsRingMaterial = itsElevatorOut.Find("ElevatorOutRing").GetComponent<Renderer>().material;
 		
 		itsTriggerIn.SetOwner(this, 0);
 		itsTriggerOut.SetOwner(this, 1);
@@ -108,7 +108,7 @@ public class ElevatorController : MonoBehaviour {
 			if (itsFloorPositionY < -6f){
 				itsFloorPositionY = -6.0f;
 				Vector3 aVector = itsFloorInTransform.localPosition;
-				aVector.y = -6;
+				aVector.y = itsFloorPositionY;
 				itsFloorInTransform.localPosition = aVector;		
 				
 				itsPlayerTransform.position = itsPlayerBasePosition + new Vector3(10000,-6,0);
@@ -147,7 +147,7 @@ public class ElevatorController : MonoBehaviour {
 			if (0 < itsFloorPositionY){
 				itsFloorPositionY = 0f;
 				Vector3 aVector = itsFloorInTransform.localPosition;
-				aVector.y = 0;
+				aVector.y = itsFloorPositionY;
 				itsFloorInTransform.localPosition = aVector;		
 				
 				itsPlayerTransform.position = itsPlayerBasePosition + new Vector3(-10000,0,0);

@@ -132,9 +132,9 @@ public class GateB2SwInitiator : MonoBehaviour
 		int aField ;
 		int[] aOperation ;
 		int aSelected ;
-		int bSelected ;
-		int cSelected ;
-		bool dFound ;
+		int aUpCount ;
+		int aIndex ;
+		bool aFound ;
 		itsElementTable = new int[210] ;
 		aCount = 0 ;
 		aField = 0 ;
@@ -142,14 +142,14 @@ public class GateB2SwInitiator : MonoBehaviour
 		{
 			aOperation = SeqToElements 
 			 (itsSeqTable[aField]) ;
-			bSelected = 0 ;
-			for (cSelected = 0; 
-			 cSelected < 7; cSelected++)
+			aUpCount = 0 ;
+			for (aIndex = 0; 
+			 aIndex < 7; aIndex++)
 			{
-				if (aOperation[cSelected] == 1)
-				 bSelected++ ;  
+				if (aOperation[aIndex] == 1)
+				 aUpCount++ ;  
 			}
-			if ((bSelected == 3) || (bSelected == 4))
+			if ((aUpCount == 3) || (aUpCount == 4))
 			{
 				aSelected = 
 				  (aOperation[0] * 1000000)
@@ -159,19 +159,19 @@ public class GateB2SwInitiator : MonoBehaviour
 				  + (aOperation[4] * 100)
 				  + (aOperation[5] * 10) 
 				  + aOperation[6] ;
-				dFound = false ;
-				for (cSelected = 0;
-				  cSelected < aCount;
-				   cSelected++)
+				aFound = false ;
+				for (aIndex = 0;
+				  aIndex < aCount;
+				   aIndex++)
 				{
-					if (itsElementTable[cSelected]
+					if (itsElementTable[aIndex]
 					 == aSelected)
 					{
-						dFound = true ;
+						aFound = true ;
 						break ;
 					}
 				}
-				if (dFound)
+				if (aFound)
 				{					
 				}
 				else

@@ -12,7 +12,7 @@ public class StatusTableManager : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		MonoBehaviour.print("StatusTableManager " + this.name + " " + this.itsKeyString);
+		print("StatusTableManager " + this.name + " " + this.itsKeyString);
 		this.itsStatusTable = UserPrefsManager.GetIntTable(this.itsKeyString);
 		if (this.itsStatusTable != null)
 		{

@@ -45,7 +45,7 @@ public class GateGb7ButtonController : MonoBehaviour
         yield return new WaitForSeconds(2);
         itsButtonPosition = 0;
         thePosition = itsTransform.localPosition;
-        thePosition.x = 0;
+        thePosition.x = itsButtonPosition;
         itsTransform.localPosition = thePosition;
         itsPhase = 0;
 	}

@@ -60,7 +60,7 @@ public class StatueSwController : MonoBehaviour {	//石像のコントローラ�
     public virtual void PlayerMoved () {//移動したら押された状態を解除する
         if (0 < itsPhase) {
             itsButtonPosition = 0;
-            itsTransform.localPosition = new Vector3(itsTransform.localPosition.x, 0, itsTransform.localPosition.z);
+            itsTransform.localPosition = new Vector3(itsTransform.localPosition.x, itsButtonPosition, itsTransform.localPosition.z);
             itsPhase = 0;	    // 状態 待機中に遷移
         }
     }

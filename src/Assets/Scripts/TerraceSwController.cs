@@ -178,12 +178,12 @@ public class TerraceSwController : MonoBehaviour
 			itsKnobPhase[theIndex] = 0;
 			itsKnobPosition[theIndex] = -15;
 			theAngles = itsKnobTransform[theIndex].localEulerAngles;
-			theAngles.x = -15;
+			theAngles.x = itsKnobPosition[theIndex];
 			itsKnobTransform[theIndex].localEulerAngles = theAngles;
 		}
 		itsButtonPosition = 0;
 		thePosition = itsTransform.localPosition;
-		thePosition.z = 0;
+		thePosition.z = itsButtonPosition;
 		itsTransform.localPosition = thePosition;
 		itsGateCount = 0;
 	}

@@ -125,7 +125,7 @@ public class WarpFieldController : MonoBehaviour
 		if (itsPhase == 0)
 		{
 			if (Application.isEditor)
-				MonoBehaviour.print("Warp into " + itsTransform.name);
+				print("Warp into " + itsTransform.name);
 			itsPhase = 3;
 			itsRendererC.enabled = true;
 			itsRendererL.enabled = true;
@@ -133,7 +133,7 @@ public class WarpFieldController : MonoBehaviour
 			theOffset = (CameraViewController.itsRootTransform.position - itsWarpLink.transform.position);
 			if (0.36f < theOffset.magnitude)
 			{
-				MonoBehaviour.print("warp error " + theOffset.magnitude);
+				print("warp error " + theOffset.magnitude);
 				theOffset = Vector3.zero;
 			}
 			CameraViewController.itsRootTransform.position = (itsTransform.position + theOffset);

@@ -110,7 +110,7 @@ public class PointerSwController : MonoBehaviour
 		{
 			itsKnobPosition = 0f;
 			Vector3 eulerAngles = itsTransform.eulerAngles;
-			eulerAngles.x = 0f;
+			eulerAngles.x = itsKnobPosition;
 			itsTransform.eulerAngles = eulerAngles;
 			itsPhase = 0;
 		}

@@ -77,9 +77,9 @@ public class GateB2SwController2 : MonoBehaviour{
 				itsTransform.localEulerAngles	= theTransformEulerAngles;
 				itsPhase		= 13;
 			}
-			Vector3 theTransformPositionNData	= itsTransform.localPosition;
-			theTransformPositionNData.z	= itsPositionZ;
-			itsTransform.localPosition	= theTransformPositionNData;
+			theTransformPosition	= itsTransform.localPosition;
+			theTransformPosition.z	= itsPositionZ;
+			itsTransform.localPosition	= theTransformPosition;
 			break;
 		case 3:
 			itsEulerZ			   -= 360.0f/3.0f*Time.deltaTime;
