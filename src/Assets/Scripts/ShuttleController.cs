@@ -1,12 +1,13 @@
+using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class ShuttleController : UnityEngine.MonoBehaviour {
-	public UnityEngine.Transform itsDoor;
+public class ShuttleController : MonoBehaviour {
+	public Transform itsDoor;
 	public ShuttleSwController itsSwitch;
-	public UnityEngine.Transform itsPlayer;
-	private UnityEngine.Transform itsTransform;
-	private UnityEngine.Vector3 itsBasePosition;
+	public Transform itsPlayer;
+	private Transform itsTransform;
+	private Vector3 itsBasePosition;
 	private float itsPositionY;
 	private float itsPositionH;
 	private float itsDoorAngle;
@@ -22,7 +23,7 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 		itsPositionY = 0;
 		itsPositionH = 0;
 		itsDoorAngle = -90;
-		itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+		itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 		itsSwitch.SetOwner(this);
 	}
 
@@ -46,18 +47,18 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 	public IEnumerator ShuttleGoSequence(){
 		float theSpeedH;
 		while(true){
-			itsDoorAngle += 90 * UnityEngine.Time.deltaTime;
+			itsDoorAngle += 90 * Time.deltaTime;
 			if(itsDoorAngle > 0){
 				itsDoorAngle = 0;
-				itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+				itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 				break;
 			}
-			itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+			itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds(0.2f);
+		yield return new WaitForSeconds(0.2f);
 		while(true){
-			itsPositionY += 0.05f * UnityEngine.Time.deltaTime;
+			itsPositionY += 0.05f * Time.deltaTime;
 			if(itsPositionY > 0.05f){
 				itsPositionY = 0.05f;
 				ShuttleMove();
@@ -66,20 +67,20 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 			ShuttleMove();
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (0.5f);
 		theSpeedH = 0;
 		while(true){
-			theSpeedH += UnityEngine.Time.deltaTime;
+			theSpeedH += Time.deltaTime;
 			if(theSpeedH > 5){
 				break;
 			}else{
-				itsPositionH += theSpeedH * UnityEngine.Time.deltaTime;
+				itsPositionH += theSpeedH * Time.deltaTime;
 				ShuttleMove();
 				yield return null;
 			}
 		}
 		while(true){
-			itsPositionH += 5 * UnityEngine.Time.deltaTime;
+			itsPositionH += 5 * Time.deltaTime;
 			if(itsPositionH > 126.5f){
 				break;
 			}else{
@@ -89,17 +90,17 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 		}
 		theSpeedH = 5;
 		while(true){
-			theSpeedH -= UnityEngine.Time.deltaTime;
+			theSpeedH -= Time.deltaTime;
 			if(theSpeedH < 0.1f){
 				break;
 			}else{
-				itsPositionH += theSpeedH * UnityEngine.Time.deltaTime;
+				itsPositionH += theSpeedH * Time.deltaTime;
 				ShuttleMove();
 				yield return null;
 			}
 		}
 		while(true){
-			itsPositionH += 0.1f * UnityEngine.Time.deltaTime;
+			itsPositionH += 0.1f * Time.deltaTime;
 			if(itsPositionH > 140){
 				itsPositionH = 140;
 				ShuttleMove();
@@ -108,9 +109,9 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 			ShuttleMove();
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(0.5f);
 		while(true){
-			itsPositionY -= 0.05f * UnityEngine.Time.deltaTime;
+			itsPositionY -= 0.05f * Time.deltaTime;
 			if(itsPositionY < 0){
 				itsPositionY = 0;
 				ShuttleMove();
@@ -119,15 +120,15 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 			ShuttleMove();
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds(0.2f);
+		yield return new WaitForSeconds(0.2f);
 		while(true){
-			itsDoorAngle -= 90 * UnityEngine.Time.deltaTime;
+			itsDoorAngle -= 90 * Time.deltaTime;
 			if(itsDoorAngle < -90){
 				itsDoorAngle = -90;
-				itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+				itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 				break;
 			}
-			itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+			itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 			yield return null;
 		}
 		yield return null;
@@ -138,18 +139,18 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 	public IEnumerator ShuttleReturnSequence(){
 		float theSpeedH;
 		while(true){
-			itsDoorAngle += 90 * UnityEngine.Time.deltaTime;
+			itsDoorAngle += 90 * Time.deltaTime;
 			if(itsDoorAngle > 0){
 				itsDoorAngle = 0;
-				itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+				itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 				break;
 			}
-			itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+			itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds(0.2f);
+		yield return new WaitForSeconds(0.2f);
 		while(true){
-			itsPositionY += 0.05f * UnityEngine.Time.deltaTime;
+			itsPositionY += 0.05f * Time.deltaTime;
 			if(itsPositionY > 0.05f){
 				itsPositionY = 0.05f;
 				ShuttleMove();
@@ -158,20 +159,20 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 			ShuttleMove();
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds (0.5f);
+		yield return new WaitForSeconds (0.5f);
 		theSpeedH = 0;
 		while(true){
-			theSpeedH += UnityEngine.Time.deltaTime;
+			theSpeedH += Time.deltaTime;
 			if(theSpeedH > 5){
 				break;
 			}else{
-				itsPositionH -= theSpeedH * UnityEngine.Time.deltaTime;
+				itsPositionH -= theSpeedH * Time.deltaTime;
 				ShuttleMove();
 				yield return null;
 			}
 		}
 		while(true){
-			itsPositionH -= 5 * UnityEngine.Time.deltaTime;
+			itsPositionH -= 5 * Time.deltaTime;
 			if(itsPositionH < 13.5f){
 				break;
 			}else{
@@ -181,17 +182,17 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 		}
 		theSpeedH = 5;
 		while(true){
-			theSpeedH -= UnityEngine.Time.deltaTime;
+			theSpeedH -= Time.deltaTime;
 			if(theSpeedH < 0.1f){
 				break;
 			}else{
-				itsPositionH -= theSpeedH * UnityEngine.Time.deltaTime;
+				itsPositionH -= theSpeedH * Time.deltaTime;
 				ShuttleMove();
 				yield return null;
 			}
 		}
 		while(true){
-			itsPositionH -= 0.1f * UnityEngine.Time.deltaTime;
+			itsPositionH -= 0.1f * Time.deltaTime;
 			if(itsPositionH < 0){
 				itsPositionH = 0;
 				ShuttleMove();
@@ -200,9 +201,9 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 			ShuttleMove();
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(0.5f);
 		while(true){
-			itsPositionY -= 0.05f * UnityEngine.Time.deltaTime;
+			itsPositionY -= 0.05f * Time.deltaTime;
 			if(itsPositionY < 0){
 				itsPositionY = 0;
 				ShuttleMove();
@@ -211,15 +212,15 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 			ShuttleMove();
 			yield return null;
 		}
-		yield return new UnityEngine.WaitForSeconds(0.2f);
+		yield return new WaitForSeconds(0.2f);
 		while(true){
-			itsDoorAngle -= 90 * UnityEngine.Time.deltaTime;
+			itsDoorAngle -= 90 * Time.deltaTime;
 			if(itsDoorAngle < -90){
 				itsDoorAngle = -90;
-				itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+				itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 				break;
 			}
-			itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+			itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 			yield return null;
 		}
 		yield return null;
@@ -228,21 +229,21 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 	}
 
 	private void ShuttleMove(){
-		UnityEngine.Vector3 theNewPosition = itsBasePosition + 
-			new UnityEngine.Vector3(-itsPositionH, itsPositionY, itsPositionH);
-		UnityEngine.Vector3 theDifferencial = theNewPosition - itsTransform.position;
-		itsPlayer.Translate(theDifferencial, UnityEngine.Space.World);
+		Vector3 theNewPosition = itsBasePosition + 
+			new Vector3(-itsPositionH, itsPositionY, itsPositionH);
+		Vector3 theDifferencial = theNewPosition - itsTransform.position;
+		itsPlayer.Translate(theDifferencial, Space.World);
 		itsTransform.position = theNewPosition;
 	}
 
 	public void PlayerMoved(){
 		if((itsPlayer.position - 
-			new UnityEngine.Vector3(-100, 0, 340)).magnitude > 100){
+			new Vector3(-100, 0, 340)).magnitude > 100){
 			if(itsPhase != 0){
 				if(itsPhase != 2){
 					itsPositionY = 0;
 					itsDoorAngle = -90;
-					itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+					itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 				}
 				itsPositionH = 0;
 				itsTransform.position = itsBasePosition; 
@@ -254,11 +255,11 @@ public class ShuttleController : UnityEngine.MonoBehaviour {
 				if(itsPhase != 0){
 					itsPositionY = 0;
 					itsDoorAngle = -90;
-					itsDoor.localEulerAngles = new UnityEngine.Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
+					itsDoor.localEulerAngles = new Vector3(itsDoor.localEulerAngles.x, itsDoorAngle, itsDoor.localEulerAngles.z);
 				}
 				itsPositionH = 140;
 				itsTransform.position = itsBasePosition + 
-					new UnityEngine.Vector3(-140, 0, 140);
+					new Vector3(-140, 0, 140);
 				itsSwitch.SetPhase(3);
 				itsPhase = 2;
 			}

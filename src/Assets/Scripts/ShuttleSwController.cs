@@ -1,9 +1,10 @@
+using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class ShuttleSwController : UnityEngine.MonoBehaviour {
+public class ShuttleSwController : MonoBehaviour {
 	private ShuttleController itsOwner;
-	private UnityEngine.Transform itsShaft;
+	private Transform itsShaft;
 	private float itsShaftAngle;
 	private int itsPhase;
 
@@ -14,7 +15,7 @@ public class ShuttleSwController : UnityEngine.MonoBehaviour {
 
 	public void Start(){
 		itsShaft = transform.parent;
-		itsShaft.localEulerAngles = new UnityEngine.Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
+		itsShaft.localEulerAngles = new Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
 	}
 
 	public void OnMouseDown(){
@@ -32,12 +33,12 @@ public class ShuttleSwController : UnityEngine.MonoBehaviour {
 
 	private IEnumerator SwitchRtSequence(){
 		while(itsPhase == 1){
-			itsShaftAngle -= 240 * UnityEngine.Time.deltaTime;
+			itsShaftAngle -= 240 * Time.deltaTime;
 			if(itsShaftAngle < -30){
 				itsShaftAngle = -30;
 				itsPhase = 2;
 			}
-			itsShaft.localEulerAngles = new UnityEngine.Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
+			itsShaft.localEulerAngles = new Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
 			yield return null;
 		}
 		itsOwner.SwitchAction(itsPhase);
@@ -45,12 +46,12 @@ public class ShuttleSwController : UnityEngine.MonoBehaviour {
 
 	private IEnumerator SwitchLtSequence(){
 		while(itsPhase == 4){
-			itsShaftAngle += 240 * UnityEngine.Time.deltaTime;
+			itsShaftAngle += 240 * Time.deltaTime;
 			if(itsShaftAngle > 30){
 				itsShaftAngle = 30;
 				itsPhase = 5;
 			}
-			itsShaft.localEulerAngles = new UnityEngine.Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
+			itsShaft.localEulerAngles = new Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
 			yield return null;
 		}
 		itsOwner.SwitchAction(itsPhase);
@@ -83,6 +84,6 @@ public class ShuttleSwController : UnityEngine.MonoBehaviour {
 				itsShaftAngle = -30;
 				break;
 		}
-		itsShaft.localEulerAngles = new UnityEngine.Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
+		itsShaft.localEulerAngles = new Vector3(itsShaft.localEulerAngles.x, itsShaft.localEulerAngles.y, itsShaftAngle);
 	}
 }
