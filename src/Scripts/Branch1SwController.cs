@@ -80,6 +80,7 @@ public class Branch1SwController : MonoBehaviour
 		Vector3 aPosition ;
 		if (itsPhase > 0)
 		{
+			StopAllCoroutines () ;
 			itsButtonPosition = 0 ;
 			aPosition = itsTransform.localPosition ;
 			aPosition.z = itsButtonPosition ;

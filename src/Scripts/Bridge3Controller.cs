@@ -66,7 +66,7 @@ public class Bridge3Controller : MonoBehaviour
         itsGirderController[3].GoUp();
         yield return new WaitForSeconds(0.2f);
         itsGirderController[2].GoUp();
-        while (itsGirderController[4].RefPhase() != 0)
+        while (itsGirderController[2].RefPhase() != 0)
             yield return new WaitForSeconds(0.5f);
         yield return new WaitForSeconds(0.1f);
         itsGirderPhase = 0;

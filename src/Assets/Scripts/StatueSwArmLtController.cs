@@ -59,6 +59,7 @@ public class StatueSwArmLtController : MonoBehaviour {
 
     public virtual void  PlayerMoved () {
         if (0 < itsPhase) {
+            StopAllCoroutines();
             itsButtonPosition = 0;
             itsTransform.localPosition = new Vector3(itsTransform.localPosition.x, itsButtonPosition, itsTransform.localPosition.z);
             itsPhase = 0;				// 状態: 待機中に遷移

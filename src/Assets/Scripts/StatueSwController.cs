@@ -22,7 +22,7 @@ public class StatueSwController : MonoBehaviour {	//石像のコントローラ�
                 if (itsButtonPosition < -0.02F) {
                     itsButtonPosition = -0.02F;
                     itsPhase = 2;
-                    StartCoroutine(ButtonHold());		// ボタンを保持
+                    StartCoroutine("ButtonHold");		// ボタンを保持
                 }
                 itsTransform.localPosition = new Vector3(itsTransform.localPosition.x, itsButtonPosition, itsTransform.localPosition.z);
                 break;
@@ -59,6 +59,7 @@ public class StatueSwController : MonoBehaviour {	//石像のコントローラ�
 
     public virtual void PlayerMoved () {//移動したら押された状態を解除する
         if (0 < itsPhase) {
+            StopCoroutine("ButtonHold");
             itsButtonPosition = 0;
             itsTransform.localPosition = new Vector3(itsTransform.localPosition.x, itsButtonPosition, itsTransform.localPosition.z);
             itsPhase = 0;	    // 状態 待機中に遷移

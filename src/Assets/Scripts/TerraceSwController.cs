@@ -164,6 +164,7 @@ public class TerraceSwController : MonoBehaviour
 	}
 	public virtual void PlayerMoved()
 	{
+		StopAllCoroutines();
 		ResetKnobs();
 	}
 	private void ResetKnobs()

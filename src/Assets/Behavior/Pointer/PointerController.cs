@@ -69,7 +69,7 @@ public class PointerController : MonoBehaviour
                 {
                     itsTurnSpeed    = 0;
                     
-                    if(1 > Mathf.Abs(itsTransform.localEulerAngles.y))
+                    if(1 > Mathf.Abs(Mathf.Repeat(itsTransform.localEulerAngles.y + 540, 360) - 180))
                     {
                         //  照準条件の認証
                         itsAimStatus    = true;

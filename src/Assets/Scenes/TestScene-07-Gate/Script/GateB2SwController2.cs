@@ -75,7 +75,10 @@ public class GateB2SwController2 : MonoBehaviour{
 				Vector3 theTransformEulerAngles	= itsTransform.localEulerAngles;
 				theTransformEulerAngles.z	= itsEulerZ;
 				itsTransform.localEulerAngles	= theTransformEulerAngles;
-				itsPhase		= 13;
+				if( itsDirection == itsTarget ){
+					itsPhase		= 10;
+					itsBusyFlag		= false;
+				} else itsPhase	= 13;
 			}
 			theTransformPosition	= itsTransform.localPosition;
 			theTransformPosition.z	= itsPositionZ;
