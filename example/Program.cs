@@ -21,7 +21,7 @@ static class Program {
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
-			try { Execute(line); } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine("? " + line); }
+			try { Execute(line); } catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException) { Console.WriteLine("? " + line); }
 			PrintGui();
 		}
 		if (!Engine.QuitRequested) { Application.Quit(); Engine.Frame(); }
@@ -52,7 +52,8 @@ static class Program {
 			case "screen": Screen.SetResolution(int.Parse(w[1]), int.Parse(w[2]), false); break;
 			case "quit": Application.Quit(); Engine.Frame(); break;
 			case "goto": {
-				var player = GameObject.FindWithTag("Player").transform;
+				var player = GameObject.FindWithTag("Player")?.transform;
+				if (!player) { Console.WriteLine("? " + line); break; }
 				player.position = new Vector3(F(w[1]), F(w[2]), F(w[3]));
 				if (w.Length > 4) player.eulerAngles = new Vector3(0, F(w[4]), 0);
 				break;
